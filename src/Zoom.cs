@@ -1,0 +1,31 @@
+using MoreMountains.Tools;
+using MoreMountains.InfiniteRunnerEngine;
+using UnityEngine;
+
+public class Zoom : MonoBehaviour
+{
+    /// <summary>
+    /// The camera is looked up once in Start by tag.
+    /// </summary>
+    private Camera c;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        c = GameObject.FindWithTag("Main Camera").GetComponent<Camera>();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    private void OnTriggerEnter(Collider other)
+    {
+        // Only objects tagged "Player" pass this check.
+        if (other.gameObject.tag == "Player")
+        {
+        }
+    }
+}
