@@ -234,7 +234,7 @@ public class PlayerMinion : MonoBehaviour
     {
         yield return new WaitForSeconds(1);
         // The kill runs one second after the call and needs a Jumper on this object.
-        GameControll.instance._levelManager.KillCharacter(gameObject.GetComponent<MoreMountains.InfiniteRunnerEngine.Jumper>());
+        GameControll.instance._levelManager.KillCharacter(gameObject.GetComponent<MoreMountains.InfiniteRunnerEngine.Jumper>(), false);
     }
 
     public void DieByHazard(Vector3 hazzardPosition)

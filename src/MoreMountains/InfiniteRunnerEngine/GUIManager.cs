@@ -161,7 +161,7 @@ namespace MoreMountains.InfiniteRunnerEngine
         int animalCost;
         string animalName;
 
-        private CharacterData tempCharacter;
+        private global::CharacterData tempCharacter;
         private string lastMatch;
         private int matchCount;
 
@@ -651,7 +651,7 @@ namespace MoreMountains.InfiniteRunnerEngine
             LoadNextLevel();
         }
         
-        public void ConfirmationCharacter(int cost,  string _animalName,CharacterData _character)
+        public void ConfirmationCharacter(int cost,  string _animalName,global::CharacterData _character)
         {
 
             // Only one preview animal is kept. A previous one is destroyed before the new one is

@@ -32,7 +32,7 @@ namespace MoreMountains.InfiniteRunnerEngine
 		
 		public GameObject StartingPosition;
 
-		public List<CharacterData> StampedeBase;
+		public List<global::CharacterData> StampedeBase;
 		public int PlayersToInstantiate;
 
 		[SerializeField]
@@ -167,10 +167,10 @@ namespace MoreMountains.InfiniteRunnerEngine
 		public bool isTutorial;
 		#endregion
 
-		private CharacterData[] SOcharacters;
+		private global::CharacterData[] SOcharacters;
 
 		[SerializeField]
-		private List<CharacterData> stampedeSelection;
+		private List<global::CharacterData> stampedeSelection;
 		private bool changedStampede;
        
 
@@ -212,7 +212,7 @@ namespace MoreMountains.InfiniteRunnerEngine
 		protected virtual void Start()
 		{
 			MaxSwarm = 3;
-			SOcharacters = Resources.LoadAll<CharacterData> ("CharacterSO");
+			SOcharacters = Resources.LoadAll<global::CharacterData> ("CharacterSO");
 			changedStampede = false;
 
 			GameControll.instance._sfxControll.SetSavedValues ();
@@ -239,6 +239,7 @@ namespace MoreMountains.InfiniteRunnerEngine
 			if (GUIManager.Instance!=null)
 			{
 				GUIManager.Instance.SetLevelName(SceneManager.GetActiveScene().name);
+				GUIManager.Instance.Initialize();
 				GUIManager.Instance.FaderOn(false,IntroFadeDuration);
 			}
 
@@ -296,7 +297,7 @@ namespace MoreMountains.InfiniteRunnerEngine
 
 				// Each saved animal name adds its data three times, which weights later random
 				// picks in addCharacter toward the chosen animals.
-				SOcharacters = Resources.LoadAll<CharacterData> ("CharacterSO");
+				SOcharacters = Resources.LoadAll<global::CharacterData> ("CharacterSO");
 				for (int i2 = 0; i2 < SOcharacters.Length; i2++) {
 					for (int j = 1; j <= 3; j++) {
 						if (SOcharacters[i2].animalName == PlayerPrefs.GetString ("player" + j)) {
@@ -430,7 +431,7 @@ namespace MoreMountains.InfiniteRunnerEngine
 			}
 		}
 
-		public void AddAnimalBought(CharacterData ch){
+		public void AddAnimalBought(global::CharacterData ch){
 			for (int i = 0; i < SOcharacters.Length; i++) {
 				if (ch.animalName == SOcharacters [i].animalName) {
 					StampedeBase.Add (ch);
@@ -465,7 +466,7 @@ namespace MoreMountains.InfiniteRunnerEngine
 			if (!firstTime) {
 				while (StampedeBase.Count < 10) {
 					int i = UnityEngine.Random.Range (0, SOcharacters.Length);
-					CharacterData animalSelected = SOcharacters [i];
+					global::CharacterData animalSelected = SOcharacters [i];
 					if (!isTutorial) {
 						if (PlayerPrefs.GetInt (animalSelected.animalName + "Item", 0) == 1) {
 							StampedeBase.Add (animalSelected);
@@ -484,7 +485,7 @@ namespace MoreMountains.InfiniteRunnerEngine
 				return;
 			}
 
-			stampedeSelection = new List<CharacterData> ();
+			stampedeSelection = new List<global::CharacterData> ();
 
 			// playerNum shadows the field of the same name; this is the loop index.
 			for (int playerNum = 0; playerNum < PlayersToInstantiate; playerNum++) {
@@ -587,7 +588,7 @@ namespace MoreMountains.InfiniteRunnerEngine
 		/// must exist, since indices 0, 1 and 2 are read, and character 2 is destroyed to keep the
 		/// count unchanged.
 		/// </summary>
-		public void SelectCharacter(int id, CharacterData SOCh){
+		public void SelectCharacter(int id, global::CharacterData SOCh){
 
 			changedStampede = true;
 
