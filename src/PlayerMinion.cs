@@ -195,7 +195,7 @@ public class PlayerMinion : MonoBehaviour
                 shadow.orthographicSize = 1;
                 Instantiate(GameControll.instance._vfxControll.characterShrinks, transform.position, Quaternion.identity, transform);
                 currentMatchCounter = 0;
-                GameControll.instance._levelManager.addCharacter(id);
+                GameControll.instance._levelManager.addCharacter(id, null);
                 id = -1;
             }
 

@@ -17,7 +17,9 @@ namespace MoreMountains.Tools
             float elapsed = 0f;
             while (elapsed < duration)
             {
-                target.color = Color.Lerp(from, color, elapsed / duration);
+                float t = elapsed / duration;
+                target.color = new Color(from.r + (color.r - from.r) * t, from.g + (color.g - from.g) * t,
+                    from.b + (color.b - from.b) * t, from.a + (color.a - from.a) * t);
                 yield return null;
                 elapsed += Time.unscaledDeltaTime;
             }

@@ -98,7 +98,6 @@ namespace UnityEngine
         public int positionCount { get => positions.Length; set => Array.Resize(ref positions, value); }
         public void SetVertexCount(int count) => positionCount = count;
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     public sealed class Projector : Behaviour
@@ -153,7 +152,7 @@ namespace UnityEngine
 
     // ---- physics: state only, no simulation ----
     public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-    [Flags] public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+    public enum RigidbodyConstraints { None = 0, FreezeRotation = 112 }
 
     public sealed class Rigidbody : Component
     {
@@ -296,7 +295,8 @@ namespace UnityEngine
             {
                 var c = CultureInfo.CurrentUICulture;
                 if (c.TwoLetterISOLanguageName == "es") return SystemLanguage.Spanish;
-                if (c.TwoLetterISOLanguageName == "en") return SystemLanguage.English;
+                // The invariant culture (no locale set, e.g. LANG=C) is English-based.
+                if (c.TwoLetterISOLanguageName == "en" || c.Equals(CultureInfo.InvariantCulture)) return SystemLanguage.English;
                 var lang = (c.IsNeutralCulture ? c : c.Parent).EnglishName;
                 return Enum.TryParse(lang, out SystemLanguage l) ? l : SystemLanguage.Unknown;
             }

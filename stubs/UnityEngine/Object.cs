@@ -143,7 +143,6 @@ namespace UnityEngine
 
         public static GameObject Find(string name) => Engine.objects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.name == name);
         public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.objects.Where(g => !g.destroyed && g.activeInHierarchy && g.tag == tag).ToArray();
     }
 
@@ -176,7 +175,6 @@ namespace UnityEngine
             get => _enabled;
             set { if (_enabled == value) return; _enabled = value; if (this is MonoBehaviour mb) Engine.Refresh(mb); }
         }
-        public bool isActiveAndEnabled => _enabled && go != null && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -190,7 +188,7 @@ namespace UnityEngine
             if (routine == null) return null;
             if (go == null || !go.activeInHierarchy || destroyed)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 return null;
             }
             return Scheduler.Start(this, routine);
@@ -199,11 +197,7 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) { if (routine != null) Scheduler.Stop(this, routine); }
         public void StopAllCoroutines() => Scheduler.StopAll(this);
 
-        public void Invoke(string methodName, float time) => Scheduler.Invoke(this, methodName, time, -1);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Scheduler.Invoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Scheduler.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => Scheduler.CancelInvoke(this, methodName);
-        public bool IsInvoking(string methodName) => Scheduler.IsInvoking(this, methodName);
+        public void Invoke(string methodName, float time) => Scheduler.Invoke(this, methodName, time);
     }
 
     public class ScriptableObject : Object

@@ -50,8 +50,8 @@ namespace UnityEngine.SceneManagement
         {
             var name = pending;
             pending = null;
-            var op = loading.FirstOrDefault(o => o.progress >= 0.9f && o.allowSceneActivation);
-            if (name == null && op != null) { loading.Remove(op); name = op.scene; }
+            var op = name == null ? loading.FirstOrDefault(o => o.progress >= 0.9f && o.allowSceneActivation) : null;
+            if (op != null) { loading.Remove(op); name = op.scene; }
             if (name != null) Load(name);
             if (op != null) { op.progress = 1; op.isDone = true; }
         }

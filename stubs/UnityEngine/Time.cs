@@ -61,7 +61,7 @@ namespace UnityEngine
     {
         const double Eps = 1e-6;
         static readonly List<Coroutine> running = new List<Coroutine>();
-        static readonly List<(MonoBehaviour owner, string method, double due, float repeat)> invokes = new List<(MonoBehaviour, string, double, float)>();
+        static readonly List<(MonoBehaviour owner, string method, double due)> invokes = new List<(MonoBehaviour, string, double)>();
         internal static bool inEndOfFrame;
 
         internal static void Reset() { running.Clear(); invokes.Clear(); inEndOfFrame = false; }
@@ -132,7 +132,6 @@ namespace UnityEngine
                 if (Time.t + Eps < inv.due || !invokes.Contains(inv)) continue;
                 invokes.Remove(inv);
                 if (inv.owner.destroyed) continue;
-                if (inv.repeat >= 0) invokes.Add((inv.owner, inv.method, inv.due + Math.Max(inv.repeat, Time.Frame), inv.repeat));
                 var m = Engine.Method(inv.owner.GetType(), inv.method);
                 if (m == null) Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.method + " couldn't be called.");
                 else Engine.Invoke(inv.owner, m, null);
@@ -155,8 +154,7 @@ namespace UnityEngine
             foreach (var co in running.ToArray()) if (co.owner == (object)owner) Finish(co);
         }
 
-        internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat) => invokes.Add((owner, method, Time.t + time, repeat));
+        internal static void Invoke(MonoBehaviour owner, string method, float time) => invokes.Add((owner, method, Time.t + time));
         internal static void CancelInvoke(MonoBehaviour owner, string method) => invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Exists(i => i.owner == (object)owner && i.method == method);
     }
 }

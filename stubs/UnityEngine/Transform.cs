@@ -18,8 +18,6 @@ namespace UnityEngine
         public Transform root { get { var t = this; while (t.parent_ != null) t = t.parent_; return t; } }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public int GetSiblingIndex() => parent_ == null ? 0 : parent_.children.IndexOf(this);
-        public void SetAsLastSibling() { if (parent_ != null) { parent_.children.Remove(this); parent_.children.Add(this); } }
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         public void SetParent(Transform p) => SetParent(p, true);
@@ -118,7 +116,7 @@ namespace UnityEngine
                 var ray = cam.ScreenPointToRay(screenPoint);
                 var n = rect.forward;
                 float den = Vector3.Dot(n, ray.direction);
-                if (Mathf.Abs(den) < 1e-6f) return false;
+                if (System.Math.Abs(den) < 1e-6f) return false;
                 float d = Vector3.Dot(rect.position - ray.origin, n) / den;
                 world = ray.GetPoint(d);
             }
