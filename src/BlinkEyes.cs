@@ -7,10 +7,6 @@ using UnityEngine;
 /// </summary>
 public class BlinkEyes : MonoBehaviour
 {
-    public float minInterval = 2f;
-    public float maxInterval = 5f;
-    public float blinkTime = 0.15f;
-
     void OnEnable()
     {
         StartCoroutine(Blink());
@@ -18,13 +14,13 @@ public class BlinkEyes : MonoBehaviour
 
     IEnumerator Blink()
     {
-        Material material = GetComponent<Renderer>().material;
+        Renderer model = GetComponent<Renderer>();
         while (true)
         {
-            yield return new WaitForSeconds(Random.Range(minInterval, maxInterval));
-            material.SetFloat("_Blink", 1);
-            yield return new WaitForSeconds(blinkTime);
-            material.SetFloat("_Blink", 0);
+            yield return new WaitForSeconds(Random.Range(2f, 5f));
+            model.material.SetFloat("_Blink", 1);
+            yield return new WaitForSeconds(0.15f);
+            model.material.SetFloat("_Blink", 0);
         }
     }
 }

@@ -22,4 +22,14 @@ public class StartTests
         Assert.Null(LangFor("fr-FR").GetUITextTutorial("TapToPlay"));
         Assert.Null(LangFor("en-US").GetUITextTutorial("NoSuchKey"));
     }
+
+    [Fact]
+    public void TapToPlayStartsTheRun()
+    {
+        Play.StartRun();
+        Assert.Equal(MoreMountains.InfiniteRunnerEngine.GameManager.GameStatus.GameInProgress, MoreMountains.InfiniteRunnerEngine.GameManager.Instance.Status);
+        float points = MoreMountains.InfiniteRunnerEngine.GameManager.Instance.Points;
+        Host.Run(1);
+        Assert.True(MoreMountains.InfiniteRunnerEngine.GameManager.Instance.Points > points);
+    }
 }
