@@ -9,8 +9,6 @@ public static class Program
     /// <summary>args[0]: the scene (default SR_LoadingScreen); args[1]: the seconds to run (default 5).</summary>
     public static void Main(string[] args)
     {
-        // The device's language is the machine's; one with none set (the C locale) runs as an English phone.
-        if (CultureInfo.CurrentUICulture.Name == "") CultureInfo.CurrentUICulture = new CultureInfo("en-US");
         Host.Reset();
         Scenes.AddAll();
         SceneManager.LoadScene(args.Length > 0 ? args[0] : "SR_LoadingScreen");
