@@ -229,7 +229,7 @@ namespace MoreMountains.InfiniteRunnerEngine
 
             // A stored high score of 0 counts as no high score yet, and the alternative frame is
             // used.
-            highscore = PlayerPrefs.GetInt("HighScore", 0);
+            highscore = PlayerPrefs.GetInt("bestScore", 0);
             if (highscore == 0)
             {
                 hs_Frame.sprite = HS_frameOptions[1];

@@ -243,7 +243,7 @@ namespace MoreMountains.InfiniteRunnerEngine
 				GUIManager.Instance.FaderOn(false,IntroFadeDuration);
 			}
 
-			highScore = PlayerPrefs.GetInt ("HighScore");
+			highScore = PlayerPrefs.GetInt ("bestScore");
 		}
 
 		/// <summary>
