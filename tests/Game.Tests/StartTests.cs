@@ -218,7 +218,8 @@ public class StartTests
         Assert.InRange(points, 1, 29);
         Assert.Equal((30 - points).ToString(), Play.Gui.highScoreText.text);
         Host.Run(1.5f);
-        Assert.Equal((int)GameManager.Instance.Points + " Yds", Play.Gui.highScoreText.text);
+        Assert.True(GameManager.Instance.Points > 30);
+        Assert.Equal(Play.Gui.PointsText.text, Play.Gui.highScoreText.text);
 
         Play.Scene("SR_Gameplay");
         Assert.Equal("FirstScoreFrame", Find("HighScoreFrame").GetComponent<Image>().sprite.name);
