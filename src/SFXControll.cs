@@ -296,7 +296,7 @@ public void FountainShoot()
         {
             if (coinPitch < 1.3f)
             {
-                coinPitch += pitchCoinValue;
+                coinPitch = Mathf.Min(coinPitch + pitchCoinValue, 1.3f);
             }
             else
             {
