@@ -169,7 +169,7 @@ public class GameOverTests
         Assert.False(Shown("ContinueWindow"));
         Assert.True(Shown("WindowScore"));
         Assert.False(Shown("GameplayElements"));
-        Assert.Equal((int)GameManager.Instance.Points, PlayerPrefs.GetInt("HighScore"));
+        Assert.Equal((int)GameManager.Instance.Points, PlayerPrefs.GetInt("bestScore"));
         Assert.True(GameManager.Instance.Points > 0);
         Host.Run(2);
         Assert.Equal("3", Text("WindowScore/FinalCoins"));

@@ -321,9 +321,9 @@ namespace MoreMountains.InfiniteRunnerEngine
 
             // The best score is stored as the whole part of the points, so only a strictly greater
             // value replaces it.
-            if (PlayerPrefs.GetInt("HighScore",0) < (int)MoreMountains.Tools.Singleton<GameManager>.Instance.Points)
+            if (PlayerPrefs.GetInt("bestScore",0) < (int)MoreMountains.Tools.Singleton<GameManager>.Instance.Points)
             {
-                PlayerPrefs.SetInt("HighScore", (int)MoreMountains.Tools.Singleton<GameManager>.Instance.Points);
+                PlayerPrefs.SetInt("bestScore", (int)MoreMountains.Tools.Singleton<GameManager>.Instance.Points);
                 isBestScore = true;
             }
 
