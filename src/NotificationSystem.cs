@@ -8,7 +8,7 @@ public class NotificationSystem : MonoBehaviour
 {
     void Start()
     {
-        if (PlayerPrefs.GetInt("notificationEnabled") == 1)
+        if (PlayerPrefs.GetInt("notificationEnabled", 1) == 1)
         {
             // The first enabled launch only records the time and sends nothing.
             if (!PlayerPrefs.HasKey("timeNotif"))
@@ -60,8 +60,8 @@ public class NotificationSystem : MonoBehaviour
                 }
             }
 
-            System.DateTime timeNotif1 = new System.DateTime(2017, 12, 5, 24, 12, 00);
-            System.DateTime timeNotif2 = new System.DateTime(2017, 12, 5, 31, 12, 00);
+            System.DateTime timeNotif1 = new System.DateTime(2017, 12, 24, 5, 12, 00);
+            System.DateTime timeNotif2 = new System.DateTime(2017, 12, 31, 5, 12, 00);
             if (System.DateTime.Now == timeNotif1)
             {
                 LocalNotificationAndroid.SendNotification(

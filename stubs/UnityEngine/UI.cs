@@ -107,4 +107,24 @@ namespace UnityEngine.UI
         public float minValue = 0, maxValue = 1;
         public float value { get => v; set => v = Mathf.Clamp(value, minValue, maxValue); }
     }
+
+    // Lays the active children out in a row, centred, spacing apart, every frame.
+    public class HorizontalLayoutGroup : UIBehaviour
+    {
+        public float spacing;
+        internal override bool NeedsRect => true;
+
+        void LateUpdate()
+        {
+            var row = new List<RectTransform>();
+            foreach (Transform child in transform) if (child.gameObject.activeSelf && child is RectTransform r) row.Add(r);
+            float x = -spacing * (row.Count - 1) / 2;
+            foreach (var r in row) x -= r.sizeDelta.x / 2;
+            foreach (var r in row)
+            {
+                r.localPosition = new Vector3(x + r.sizeDelta.x / 2, 0, 0);
+                x += r.sizeDelta.x + spacing;
+            }
+        }
+    }
 }
