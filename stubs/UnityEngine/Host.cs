@@ -88,6 +88,9 @@ namespace UnityEngine
             Input.downFrame = Time.frameCount + 1;
         }
 
+        // The pointer moves; the button stays as it is (a drag while pressed).
+        public static void Move(Vector3 screenPoint) => Input.mousePosition = screenPoint;
+
         public static void Release()
         {
             Input.held = false;
