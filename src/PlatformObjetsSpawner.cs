@@ -28,9 +28,7 @@ public class PlatformObjetsSpawner : MonoBehaviour
 
     public GameObject GetRandHelper()
     {
-        // Integer Range excludes the max, so this picks from 0 to Length - 2 and never returns the
-        // last helper.
-        int i = UnityEngine.Random.Range(0, helpersForGround.Length - 1);
+        int i = UnityEngine.Random.Range(0, helpersForGround.Length);
         if (i >= 0 && i < helpersForGround.Length)
         {
             return helpersForGround[i].transform.gameObject;

@@ -369,9 +369,8 @@ float decreaseTime = 50;
 
     public AudioClip GetCharacterSpawns()
     {
-        // The integer Random.Range excludes the max, so the last clip in each of these arrays is
-        // never chosen, and an empty array throws.
-        int rand = Random.Range(0, characterSpawns.Length - 1);
+        // An empty array throws.
+        int rand = Random.Range(0, characterSpawns.Length);
 
 
             // The default spawn sound always plays along with the returned clip.
@@ -382,46 +381,46 @@ float decreaseTime = 50;
 
     public AudioClip GetCharacterJump()
     {
-        int rand = Random.Range(0, characterJump.Length - 1);
+        int rand = Random.Range(0, characterJump.Length);
         return characterJump[rand];
     }
 
     public AudioClip GetCharacterDies()
     {
-        int rand = Random.Range(0, characterDies.Length - 1);
+        int rand = Random.Range(0, characterDies.Length);
         return characterDies[rand];
     }
 
     public AudioClip GetCharacterGrounded()
     {
-        int rand = Random.Range(0, characterGrounded.Length - 1);
+        int rand = Random.Range(0, characterGrounded.Length);
         return characterGrounded[rand];
     }
     public AudioClip GetCharacterShrink()
     {
-        int rand = Random.Range(0, characterShrinks.Length - 1);
+        int rand = Random.Range(0, characterShrinks.Length);
         return characterShrinks[rand];
     }
 
     public AudioClip GetCharacterHit(){
-        int rand = Random.Range(0, characterGetHit.Length - 1);
+        int rand = Random.Range(0, characterGetHit.Length);
         return characterGetHit[rand];
     }
     
     public AudioClip GetCharacterFly()
     {
-        int rand = Random.Range(0, characterFly.Length - 1);
+        int rand = Random.Range(0, characterFly.Length);
         return characterFly[rand];
     }
 
     public AudioClip GetExplosionMine()
     {
-        int rand = Random.Range(0, ExplosionMine.Length - 1);
+        int rand = Random.Range(0, ExplosionMine.Length);
         return ExplosionMine[rand];
     }
 
     public  AudioClip GetCoins(){
-int rand = Random.Range(0, Coins.Length - 1);
+int rand = Random.Range(0, Coins.Length);
 return Coins[rand];
     }
 
@@ -436,7 +435,7 @@ return checkPoint[0];
 }
 
 public AudioClip GetInterfaceSpawns(){
-int rand = Random.Range(0, InterfaceSpawns.Length - 1);
+int rand = Random.Range(0, InterfaceSpawns.Length);
 return InterfaceSpawns[rand];
 }
 public void AudioAfterVideo(bool mute)

@@ -22,9 +22,8 @@ public class SlowMotionZone : MonoBehaviour
         }
 
     void Update() {
-        // Slowing requires timeScale to be at least 1, so only one step of reduction happens per
-        // entry.
-        if (scaling && Time.timeScale >= 1f && Time.timeScale > minSpeed)
+        // Slows step by step down to minSpeed while the leader is inside.
+        if (scaling && Time.timeScale <= 1f && Time.timeScale > minSpeed)
         {
             // Unscaled delta is used so the rate does not depend on the already changed timeScale.
             Time.timeScale -= (amountPerFrameForReduceSpeed) * Time.unscaledDeltaTime;

@@ -116,7 +116,9 @@ namespace UnityEngine
     public sealed class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1, pitch = 1, time;
+        float vol = 1;
+        public float volume { get => vol; set => vol = Mathf.Clamp01(value); }
+        public float pitch = 1, time;
         public bool mute, loop, playOnAwake = true;
         public bool isPlaying { get; private set; }
 
