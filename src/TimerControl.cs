@@ -241,7 +241,7 @@ public class TimerControl : MonoBehaviour {
                     // keeping the track continuous across the switch.
                     platformSpawners[i].GetComponent<DistanceSpawner>().setLastSpawnedTransform(platformSpawners[i - 1].GetComponent<DistanceSpawner>().getLastSpawnedTransform());
                 }
-                else if (loopPlatforms && platformSpawners.Length >= 2) {
+                else if (loopPlatforms && platformSpawners.Length >= 2 && time_ > 0) {
                     // When looping back to index 0, it continues from the last spawner, or from
                     // the second to last if the last has no DistanceSpawner.
                     if(platformSpawners[platformSpawners.Length - 1].GetComponent<DistanceSpawner>() != null) {
