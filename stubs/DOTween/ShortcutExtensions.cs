@@ -74,7 +74,7 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// The position jumps between vibrato random offsets in the screen plane (x, y), each about
+        /// The local position jumps between vibrato random offsets in the screen plane (x, y), each about
         /// opposite the last (turned by up to randomness degrees) and weaker, and settles on the start.
         /// </summary>
         public static Tween DOShakePosition(this Transform target, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f)
@@ -89,12 +89,12 @@ namespace DG.Tweening
                 offsets[i] = new Vector3(Mathf.Cos(radians), Mathf.Sin(radians), 0f) * (strength * (1f - (i - 1f) / count));
                 angle += 180f + Random.Range(-randomness, randomness);
             }
-            return TweenRunner.Launch(target, duration, () => start = target.position, e =>
+            return TweenRunner.Launch(target, duration, () => start = target.localPosition, e =>
             {
                 float x = Mathf.Clamp01(e) * (offsets.Length - 1);
                 int i = Mathf.Min((int)x, offsets.Length - 2);
                 Vector3 a = offsets[i], b = offsets[i + 1];
-                target.position = start + a + (b - a) * (x - i);
+                target.localPosition = start + a + (b - a) * (x - i);
             });
         }
 

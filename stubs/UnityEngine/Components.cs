@@ -98,6 +98,7 @@ namespace UnityEngine
         public int positionCount { get => positions.Length; set => Array.Resize(ref positions, value); }
         public void SetVertexCount(int count) => positionCount = count;
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
+        public Vector3 GetPosition(int index) => positions[index];
     }
 
     public sealed class Projector : Behaviour
