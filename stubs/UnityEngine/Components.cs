@@ -98,6 +98,7 @@ namespace UnityEngine
         public int positionCount { get => positions.Length; set => Array.Resize(ref positions, value); }
         public void SetVertexCount(int count) => positionCount = count;
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
+        public Vector3 GetPosition(int index) => positions[index];
     }
 
     public sealed class Projector : Behaviour
@@ -116,7 +117,9 @@ namespace UnityEngine
     public sealed class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1, pitch = 1, time;
+        float vol = 1;
+        public float volume { get => vol; set => vol = Mathf.Clamp01(value); }
+        public float pitch = 1, time;
         public bool mute, loop, playOnAwake = true;
         public bool isPlaying { get; private set; }
 
