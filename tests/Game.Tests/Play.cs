@@ -16,12 +16,12 @@ static class Play
     public static GUIManager Gui { get { return GameControll.instance._guiManager; } }
     public static LevelManager Level { get { return GameControll.instance._levelManager; } }
 
-    // Loads the gameplay scene, taps to play and runs until the countdown (1 s delay, 3, GO) is over.
+    // Loads the gameplay scene, taps to play and runs until the countdown is over.
     public static void StartRun(string scene = "SR_Gameplay")
     {
         Scene(scene);
         Host.Run(1);
         Host.Click(GameObject.Find("TapToPlay"), Gui.StartGame);
-        Host.Run(6);
+        Host.Run(4);
     }
 }
