@@ -142,6 +142,7 @@ public class StartTests
         Assert.Equal(GameManager.GameStatus.BeforeGameStart, Status);
         Host.Run(4);
         Assert.Equal(GameManager.GameStatus.GameInProgress, Status);
+        Assert.Equal(4, Play.Level.timerControl.time_);
         float points = GameManager.Instance.Points;
         Host.Run(1);
         Assert.True(GameManager.Instance.Points > points);
