@@ -176,7 +176,9 @@ public class HerdTests
         Assert.Contains("FLY!", Host.Screen());
         Assert.True(GameObject.Find("PowTime").activeSelf);
         Assert.NotNull(Herd[0].GetComponentInChildren<EffectVisualController>());
-        Host.Run(4.1f);
+        Host.Run(2);
+        Assert.InRange(GameObject.Find("PowTime").GetComponent<Image>().fillAmount, 0.45f, 0.55f);
+        Host.Run(2.1f);
         Assert.False(level.jumpPOW);
         Assert.Equal(0, level.extraJumps);
         Assert.Null(GameObject.Find("PowTime"));
