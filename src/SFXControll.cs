@@ -358,6 +358,7 @@ float decreaseTime = 50;
 			}
 			
 			secondarySong.Stop();
+			secondarySong.volume = 1;
     }
     public void PlayMatcher(int matchCount)
     {

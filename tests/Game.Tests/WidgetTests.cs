@@ -233,6 +233,7 @@ public class WidgetTests
         Assert.True(loop.isPlaying);
         Host.Run(50);
         Assert.False(loop.isPlaying);
+        Assert.Equal(1, loop.volume);   // heard again at the next pickup
 
         AudioListener.volume = 0.6f;
         sfx.AudioAfterVideo(true);
