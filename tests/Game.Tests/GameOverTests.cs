@@ -28,7 +28,7 @@ public class GameOverTests
     static void AllDie()
     {
         GameObject mine = GameObject.Find("Mine");
-        while (Play.Level.CurrentPlayableCharacters.Count > 0)
+        for (int i = 0; i < 10 && Play.Level.CurrentPlayableCharacters.Count > 0; i++)
         {
             Host.Run(3.1f);
             mine.SendMessage("OnTriggerEnter", Play.Level.CurrentPlayableCharacters[0].GetComponent<Collider>());
