@@ -87,12 +87,12 @@ public class WidgetTests
             seen["pusher"].Add(pusher.position.z - pusherZ);
         }
         Assert.InRange(seen["coin"].Max(), 0.29f, 0.31f);   // bobs up by its height and back
-        Assert.InRange(seen["coin"].Min(), -0.01f, 0.01f);
+        Assert.InRange(seen["coin"].Skip(150).Min(), -0.01f, 0.01f);
         Assert.NotEqual(coinTurn, coin.rotation);           // and spins
-        Assert.InRange(seen["car"].Min(), -2.5f, -1.9f);   // swings either side of its street
+        Assert.InRange(seen["car"].Skip(180).Min(), -2.5f, -1.9f);   // swings either side of its street, again and again
         Assert.InRange(seen["car"].Max(), 1.9f, 2.5f);
         Assert.InRange(seen["mill"].Max(), 29.9f, 30.1f);  // turns to its end angle and back
-        Assert.InRange(seen["mill"].Last(), -0.1f, 30);
+        Assert.InRange(seen["mill"].Skip(200).Min(), -0.1f, 1);
         Assert.InRange(seen["sign"].Max(), 1.09f, 1.11f);  // pulses around its scale
         Assert.InRange(seen["sign"].Min(), 0.89f, 0.91f);
         Assert.InRange(seen["pusher"].Max(), 2.9f, 3.1f);  // pushes out and pulls back
