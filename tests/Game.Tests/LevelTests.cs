@@ -26,6 +26,8 @@ public class LevelTests
         go.SetActive(true);
     }
 
+    static void Until(TimerControl timer, int second) { while (timer.time_ < second) Host.Frame(); }
+
     [Fact]
     public void TimerSwitchesTheSpawnersAsTheirSecondsCome()
     {
@@ -37,13 +39,13 @@ public class LevelTests
         Assert.True(matchers[0].activeSelf && !matchers[1].activeSelf);
         Assert.Contains(platforms[0], GameControll.instance._actualPlatformSpawners.Cast<GameObject>());
 
-        Host.Run(7);   // second 10 of the clock: the second matcher spawner takes over
+        Until(timer, 10);   // second 10 of the clock: the second matcher spawner takes over
         Assert.True(!matchers[0].activeSelf && matchers[1].activeSelf);
         Assert.Equal(new[] { matchers[1] }, GameControll.instance._actualMatchSpawners.Cast<GameObject>().Distinct());
 
         Transform laid = new GameObject("LaidPlatform").transform;
         platforms[0].GetComponent<DistanceSpawner>().setLastSpawnedTransform(laid);
-        Host.Run(11);  // second 20: the second platform spawner goes on from where the first stopped
+        Until(timer, 21);   // second 20: the second platform spawner goes on from where the first stopped
         Assert.True(!platforms[0].activeSelf && !platforms[0].GetComponent<Spawner>().Spawning && platforms[1].activeSelf);
         Assert.Same(laid, platforms[1].GetComponent<DistanceSpawner>().getLastSpawnedTransform());
         Assert.Equal(new[] { platforms[1] }, GameControll.instance._actualPlatformSpawners.Cast<GameObject>());
@@ -51,7 +53,7 @@ public class LevelTests
 
         Transform later = new GameObject("LaterPlatform").transform;
         platforms[1].GetComponent<DistanceSpawner>().setLastSpawnedTransform(later);
-        Host.Run(20);  // second 40 wraps to 0: the first again, going on from the last real spawner
+        Until(timer, 40);   // second 40 wraps to 0: the first again, going on from the last real spawner
         Assert.True(platforms[0].activeSelf && !platforms[1].activeSelf);
         Assert.Same(later, platforms[0].GetComponent<DistanceSpawner>().getLastSpawnedTransform());
     }
