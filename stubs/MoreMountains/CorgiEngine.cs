@@ -1,7 +1,4 @@
 // Placeholder of the MoreMountains.CorgiEngine namespace, there only for a script's using line (see README).
 namespace MoreMountains.CorgiEngine
 {
-    internal static class NamespacePlaceholder
-    {
-    }
 }

@@ -9,16 +9,8 @@ public static class LocalNotificationAndroid
 
     public class Notification
     {
-        public int id;
-        public long delay;
         public string title;
         public string message;
-        public Color32 bgColor;
-        public bool sound;
-        public bool vibrate;
-        public bool lights;
-        public string bigIcon;
-        public NotificationExecuteMode executeMode;
     }
 
     /// host side: every notification sent
@@ -26,10 +18,6 @@ public static class LocalNotificationAndroid
 
     public static void SendNotification(int id, long delay, string title, string message, Color32 bgColor, bool sound, bool vibrate, bool lights, string bigIcon, NotificationExecuteMode executeMode)
     {
-        Sent.Add(new Notification
-        {
-            id = id, delay = delay, title = title, message = message, bgColor = bgColor,
-            sound = sound, vibrate = vibrate, lights = lights, bigIcon = bigIcon, executeMode = executeMode
-        });
+        Sent.Add(new Notification { title = title, message = message });
     }
 }

@@ -24,11 +24,6 @@ namespace UnityEngine
             float h = HalfHeight(v.z);
             return new Vector3((v.x / (h * Aspect) + 1) / 2 * Screen.width, (v.y / h + 1) / 2 * Screen.height, v.z);
         }
-        public Vector3 WorldToViewportPoint(Vector3 p)
-        {
-            var s = WorldToScreenPoint(p);
-            return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
-        }
         public Vector3 ScreenToWorldPoint(Vector3 s)
         {
             float h = HalfHeight(s.z);
@@ -55,11 +50,10 @@ namespace UnityEngine
         public Material(Material source) { name = source.name; props = new Dictionary<string, object>(source.props); }
         public Material(Shader shader) { }
         internal Material() { }
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+        public Color color { set => SetColor("_Color", value); }
         public void SetFloat(string name, float value) => props[name] = value;
         public float GetFloat(string name) => props.TryGetValue(name, out var v) && v is float f ? f : 0;
         public void SetColor(string name, Color value) => props[name] = value;
-        public Color GetColor(string name) => props.TryGetValue(name, out var v) && v is Color c ? c : Color.white;
     }
 
     public sealed class Shader : Object
@@ -80,7 +74,6 @@ namespace UnityEngine
     {
         Material shared;
         bool own;
-        public Material sharedMaterial { get => shared; set { shared = value; own = false; } }
         // Like Unity, the first read makes this renderer's own copy of the shared material.
         public Material material
         {
@@ -95,8 +88,7 @@ namespace UnityEngine
     {
         public Gradient colorGradient;
         Vector3[] positions = new Vector3[0];
-        public int positionCount { get => positions.Length; set => Array.Resize(ref positions, value); }
-        public void SetVertexCount(int count) => positionCount = count;
+        public void SetVertexCount(int count) => Array.Resize(ref positions, count);
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
         public Vector3 GetPosition(int index) => positions[index];
     }
@@ -109,9 +101,7 @@ namespace UnityEngine
     // ---- sound: state only; what is played goes to Host.Played ----
     public sealed class AudioClip : Object
     {
-        public float length { get; private set; }
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, length = (float)lengthSamples / frequency };
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) => new AudioClip { name = name };
     }
 
     public sealed class AudioSource : Behaviour
@@ -120,12 +110,11 @@ namespace UnityEngine
         float vol = 1;
         public float volume { get => vol; set => vol = Mathf.Clamp01(value); }
         public float pitch = 1, time;
-        public bool mute, loop, playOnAwake = true;
+        public bool loop, playOnAwake = true;
         public bool isPlaying { get; private set; }
 
         public void Play() { isPlaying = true; time = 0; if (clip != null) Host.Played.Add(clip); }
         public void Pause() => isPlaying = false;
-        public void UnPause() => isPlaying = clip != null;
         public void Stop() { isPlaying = false; time = 0; }
         public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1);
         public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null) Host.Played.Add(clip); }
@@ -154,14 +143,14 @@ namespace UnityEngine
     }
 
     // ---- physics: state only, no simulation ----
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1 }
     public enum RigidbodyConstraints { None = 0, FreezeRotation = 112 }
 
     public sealed class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity;
         public float mass = 1;
-        public bool isKinematic, useGravity = true;
+        public bool isKinematic;
         public RigidbodyConstraints constraints;
 
         // One physics step's worth of the force, as Unity applies it.
@@ -174,7 +163,6 @@ namespace UnityEngine
                 case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
                 case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
                 case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
             }
         }
         // Pushes away from the centre, weaker with distance, none beyond the radius; the centre is lowered by upwardsModifier.
@@ -217,15 +205,11 @@ namespace UnityEngine
         public Collision(Collider collider) { this.collider = collider; }
         public Collider collider { get; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Transform transform => collider?.transform;
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public static class Physics
@@ -251,7 +235,7 @@ namespace UnityEngine
                     tmax = Math.Min(tmax, Math.Max(t1, t2));
                     hit = tmin <= tmax;
                 }
-                if (hit && tmin < best) { best = tmin; hitInfo = new RaycastHit { collider = c, point = ray.GetPoint(tmin), distance = tmin }; }
+                if (hit && tmin < best) { best = tmin; hitInfo = new RaycastHit { collider = c }; }
             }
             return hitInfo.collider != null;
         }
@@ -285,7 +269,7 @@ namespace UnityEngine
     // ---- application ----
     public enum SystemLanguage { Arabic, Chinese, Czech, Danish, Dutch, English, Finnish, French, German, Greek, Hebrew, Hungarian, Indonesian, Italian, Japanese, Korean, Norwegian, Polish, Portuguese, Romanian, Russian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, Unknown }
     public enum RuntimePlatform { WindowsPlayer, Android }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -311,7 +295,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Host.Write(message == null ? "Null" : message.ToString());
-        public static void LogWarning(object message) => Log(message);
         public static void LogError(object message) => Log(message);
         public static void LogException(Exception exception) => Engine.LogException(exception);
     }

@@ -15,12 +15,10 @@ namespace UnityEngine
         string _name = "";
 
         public virtual string name { get => _name; set => _name = value; }
-        public int GetInstanceID() => id;
 
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
         public static bool operator ==(Object a, Object b) { bool an = IsNull(a), bn = IsNull(b); return an || bn ? an && bn : ReferenceEquals(a, b); }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !IsNull(o);
         public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
         public override int GetHashCode() => id;
         public override string ToString() => name + " (" + GetType().FullName + ")";
@@ -67,7 +65,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, new Type[0]) { }
         public GameObject(string name, params Type[] components)
         {
@@ -122,13 +119,7 @@ namespace UnityEngine
                 if (includeInactive || go.activeInHierarchy) list.AddRange(go.GetComponents<T>());
             return list.ToArray();
         }
-        public T GetComponentInParent<T>()
-        {
-            for (var t = transform; t != null; t = t.parent) { var c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
-            return default;
-        }
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null);
         public void SendMessage(string methodName, object value)
         {
             if (!activeInHierarchy) return;
@@ -155,12 +146,9 @@ namespace UnityEngine
         public string tag { get => go?.tag; set => go.tag = value; }
         public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
         public void SendMessage(string methodName, object value = null) => go.SendMessage(methodName, value);
         internal virtual bool NeedsRect => false;
         // After Instantiate copied the fields: undo what must not be shared with the original.
@@ -194,16 +182,11 @@ namespace UnityEngine
             return Scheduler.Start(this, routine);
         }
         public void StopCoroutine(IEnumerator routine) { if (routine != null) Scheduler.Stop(this, routine); }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) Scheduler.Stop(this, routine); }
-        public void StopAllCoroutines() => Scheduler.StopAll(this);
 
         public void Invoke(string methodName, float time) => Scheduler.Invoke(this, methodName, time);
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
-    }
+    public class ScriptableObject : Object { }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
@@ -448,7 +431,6 @@ namespace UnityEngine
                 foreach (var item in (IList)v) list.Add(Remap(item, map));
                 return list;
             }
-            if (v is Events.UnityEventBase ev) return ev.Copy();
             // The game's own serializable structs and classes are copied field by field.
             bool own = type.Assembly != typeof(object).Assembly && type.Assembly != typeof(Object).Assembly;
             if (own && (type.IsValueType || type.IsDefined(typeof(SerializableAttribute), false)))

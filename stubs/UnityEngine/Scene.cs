@@ -12,18 +12,16 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
     }
 
     public static class SceneManager
     {
         internal static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
-        internal static Scene active = new Scene { name = "", buildIndex = -1 };
+        internal static Scene active = new Scene { name = "" };
         internal static string pending;
         internal static readonly List<AsyncOperation> loading = new List<AsyncOperation>();
 
         public static Scene GetActiveScene() => active;
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(sceneBuildIndex >= 0 && sceneBuildIndex < scenes.Count ? scenes[sceneBuildIndex].name : "#" + sceneBuildIndex);
         // During a frame the load happens at the frame's end; outside a frame, at once.
         public static void LoadScene(string sceneName)
         {
@@ -37,7 +35,7 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        internal static void Reset() { scenes.Clear(); active = new Scene { name = "", buildIndex = -1 }; pending = null; loading.Clear(); }
+        internal static void Reset() { scenes.Clear(); active = new Scene { name = "" }; pending = null; loading.Clear(); }
 
         // Called at the frame's start: a started load is ready (0.9) one frame later.
         internal static void Progress()
@@ -64,7 +62,7 @@ namespace UnityEngine.SceneManagement
             foreach (var go in Engine.objects.ToArray())
                 if (go.transform.parent == null && !go.dontDestroy && !go.destroyed) Engine.DestroyNow(go);
             Engine.pendingDestroy.RemoveAll(p => p.obj == null);
-            active = new Scene { name = sceneName, buildIndex = index };
+            active = new Scene { name = sceneName };
             Engine.building = true;
             try { scenes[index].build(); }
             finally { Engine.building = false; }
@@ -140,7 +138,6 @@ namespace UnityEngine
         public static bool HasKey(string key) => values.ContainsKey(key);
         public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
-        public static void Save() { }
     }
 }
 

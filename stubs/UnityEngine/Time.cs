@@ -13,7 +13,6 @@ namespace UnityEngine
         public static float time => (float)t;
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float unscaledTime => (float)ut;
         public static float realtimeSinceStartup => (float)ut;
         public static float timeScale { get => scale; set => scale = Math.Max(0, value); }
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -145,9 +144,9 @@ namespace UnityEngine
             inEndOfFrame = false;
         }
 
-        internal static void Stop(MonoBehaviour owner, object routine)
+        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
         {
-            foreach (var co in running.ToArray()) if (co.owner == (object)owner && (co == routine || co.root == routine)) Finish(co);
+            foreach (var co in running.ToArray()) if (co.owner == (object)owner && co.root == routine) Finish(co);
         }
         internal static void StopAll(MonoBehaviour owner)
         {

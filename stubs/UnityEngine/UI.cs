@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine (plain, called members only): UI, events and the event system.
 using System.Collections.Generic;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { MiddleCenter }
 
     public sealed class Canvas : Behaviour
     {
@@ -14,35 +13,9 @@ namespace UnityEngine
     }
 }
 
-namespace UnityEngine.Events
-{
-    public delegate void UnityAction();
-
-    public abstract class UnityEventBase
-    {
-        internal abstract UnityEventBase Copy();
-    }
-
-    public class UnityEvent : UnityEventBase
-    {
-        List<UnityAction> listeners = new List<UnityAction>();
-        public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveAllListeners() => listeners.Clear();
-        public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
-        internal override UnityEventBase Copy()
-        {
-            var e = (UnityEvent)MemberwiseClone();
-            e.listeners = new List<UnityAction>(listeners);
-            return e;
-        }
-    }
-}
-
 namespace UnityEngine.EventSystems
 {
-    public abstract class UIBehaviour : MonoBehaviour { }
-
-    public class EventSystem : UIBehaviour
+    public class EventSystem : MonoBehaviour
     {
         public static EventSystem current { get; set; }
         public GameObject currentSelectedGameObject { get; internal set; }
@@ -56,17 +29,16 @@ namespace UnityEngine.EventSystems
         public GameObject pointerEnter { get; set; }
     }
 
-    public interface IEventSystemHandler { }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IPointerDownHandler { }
+    public interface IPointerEnterHandler { }
+    public interface IPointerExitHandler { }
+    public interface IDragHandler { }
+    public interface IEndDragHandler { }
 }
 
 namespace UnityEngine.UI
 {
-    public abstract class Graphic : UIBehaviour
+    public abstract class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
         public bool raycastTarget = true;
@@ -89,17 +61,12 @@ namespace UnityEngine.UI
         public float fillAmount = 1;
     }
 
-    public class Selectable : UIBehaviour
+    public class Selectable : MonoBehaviour
     {
-        public bool interactable = true;
         internal override bool NeedsRect => true;
     }
 
-    public class Button : Selectable
-    {
-        public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
-    }
+    public class Button : Selectable { }
 
     public class Slider : Selectable
     {
@@ -109,7 +76,7 @@ namespace UnityEngine.UI
     }
 
     // Lays the active children out in a row, centred, spacing apart, every frame.
-    public class HorizontalLayoutGroup : UIBehaviour
+    public class HorizontalLayoutGroup : MonoBehaviour
     {
         public float spacing;
         internal override bool NeedsRect => true;
