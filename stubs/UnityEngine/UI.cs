@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (plain, called members only): UI, events and the event system.
+// Stand-in for the Unity engine (plain, called members only): UI and the event system.
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
