@@ -23,6 +23,8 @@ namespace MoreMountains.InfiniteRunnerEngine
         public GameStatus Status { get; protected set; }
 
         bool autoIncrementScore;
+        // the scene's GUI, found once (again only after it was destroyed), not on every frame's points
+        GUIManager gui;
 
         protected virtual void Awake()
         {
@@ -40,7 +42,10 @@ namespace MoreMountains.InfiniteRunnerEngine
         public virtual void SetPoints(float points)
         {
             Points = points;
-            GUIManager gui = FindObjectOfType<GUIManager>();
+            if (gui == null)
+            {
+                gui = FindObjectOfType<GUIManager>();
+            }
             if (gui != null)
             {
                 gui.RefreshPoints();
