@@ -76,7 +76,8 @@ public class PlayerMinion : MonoBehaviour
             if (other.CompareTag("Cluster") && gameObject == GameControll.instance._levelManager.CurrentPlayableCharacters[0].gameObject)
             {
                 GameControll.instance._guiManager.lastCluster = other.name;
-                GameControll.instance._guiManager.progressLevel.AddProgress();
+                if (GameControll.instance._guiManager.progressLevel.gameObject.activeInHierarchy)
+                    GameControll.instance._guiManager.progressLevel.AddProgress();
                 Vector3 pos = GameControll.instance._levelManager.DeathBounds.center;
                 Vector3 size = GameControll.instance._levelManager.DeathBounds.size;
 

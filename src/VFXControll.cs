@@ -214,14 +214,11 @@ public class VFXControll: MonoBehaviour
         speed += acceleration * Time.deltaTime;
     }
 
-    /// <summary>
-    /// Both branches parent the effect to anchorObject, so anchorWorld has no effect on the result.
-    /// </summary>
     public void PlayCharacterGrows(bool anchorWorld, Vector3 position, Transform anchorObject)
     {
         if (anchorWorld)
         {
-            GameObject charGrows = (GameObject)Instantiate(characterGrows, position, Quaternion.identity, anchorObject);
+            GameObject charGrows = (GameObject)Instantiate(characterGrows, position, Quaternion.identity, anchorVFX);
         }
         else
         {

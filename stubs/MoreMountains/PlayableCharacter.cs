@@ -5,7 +5,7 @@ namespace MoreMountains.InfiniteRunnerEngine
 {
     /// <summary>
     /// A runner of the herd. Its place in the formation is set by SetInitialPosition; while its
-    /// position reset is on, it walks back along x to that place.
+    /// position reset is on, it walks back along x to that place. It dies out of the death bounds.
     /// </summary>
     public class PlayableCharacter : MonoBehaviour
     {
@@ -27,6 +27,12 @@ namespace MoreMountains.InfiniteRunnerEngine
                 Vector3 position = transform.position;
                 position.x = Mathf.MoveTowards(position.x, _initialPosition.x, ResetSpeed * Time.deltaTime);
                 transform.position = position;
+            }
+            // Wholly out of the level's death bounds: it bursts at the canvas edge and dies.
+            if (LevelManager.Instance.CheckDeathCondition(GetComponent<Collider>().bounds))
+            {
+                GameControll.instance._vfxControll.PlayExplosionDeathZone(transform);
+                LevelManager.Instance.KillCharacter(this, true);
             }
         }
 

@@ -50,7 +50,7 @@ namespace UnityEngine
         public Material(Material source) { name = source.name; props = new Dictionary<string, object>(source.props); }
         public Material(Shader shader) { }
         internal Material() { }
-        public Color color { set => SetColor("_Color", value); }
+        public Color color { get => props.TryGetValue("_Color", out var v) ? (Color)v : Color.white; set => SetColor("_Color", value); }
         public void SetFloat(string name, float value) => props[name] = value;
         public float GetFloat(string name) => props.TryGetValue(name, out var v) && v is float f ? f : 0;
         public void SetColor(string name, Color value) => props[name] = value;

@@ -213,6 +213,24 @@ public class GameOverTests
     }
 
     [Fact]
+    public void SkippedDoubleVideoIsReportedOnceAndLeavesTheClaim()
+    {
+        StartRun(true);
+        CollectCoins();
+        AllDie();
+        GoogleMobileAdsController.skipNextAd = true;
+        Tap("WatchVideo", Play.Gui.WatchVideo);
+        Host.Run(2);
+        GoogleMobileAdsController.skipNextAd = true;
+        Tap("FinalScoreOptions/Double", Play.Gui.DoubleCoins);
+        Host.Run(2);
+        Assert.Single(Analytics.sent, e => e.Key == "viewAd" && (string)e.Value["type"] == "DOUBLE");
+        Assert.Equal("3", Text("WindowScore/FinalCoins"));
+        Assert.False(Shown("FinalScoreOptions"));
+        Assert.True(Shown("ClaimButton"));
+    }
+
+    [Fact]
     public void TallyAddsTenCoinsPerLivingAnimal()
     {
         StartRun(false);

@@ -174,9 +174,11 @@ public class HazardTests
         GameObject block = GameObject.Find("Block");
         Bump(block, Herd[1]);
         Assert.True(block.GetComponent<Collider>().enabled);
-        Herd[1].tag = "Invulnerability";
+        Touch("Mine", Herd[2]);
+        Host.Frame();
         Bump(block, Herd[1]);
         Assert.False(block.GetComponent<Collider>().enabled);
+        Host.Run(3.1f);
 
         Enter(Herd[0], "Block");
         Assert.True(block.activeSelf);
@@ -248,16 +250,27 @@ public class HazardTests
     }
 
     [Fact]
-    public void DeathZoneBurstIsAtTheBottomEdgeOrAtTheLeftForOneLeftBehind()
+    public void AnimalOutOfTheDeathBoundsBurstsAtTheEdgeAndDies()
     {
         Play.StartRun();
+        Host.Run(2);
+        Assert.Equal(3, Herd.Count);
         RectTransform point = Vfx.tempPoint.GetComponent<RectTransform>();
-        Vfx.PlayExplosionDeathZone(Herd[1].transform);
+        PlayableCharacter fallen = Herd[1];
+        fallen.transform.position = new Vector3(0, -20, 0);
+        Host.Frame();
+        Assert.True(fallen == null);
+        Assert.Contains("x2", Host.Screen());
         Assert.Equal(new Vector2(Vfx.leadPoint.GetComponent<RectTransform>().anchoredPosition.x, -960), point.anchoredPosition);
         Assert.Equal(1, point.childCount);
-        Host.Run(1.1f);
-        Herd[1].transform.position = new Vector3(-11, 1, 0);
-        Vfx.PlayExplosionDeathZone(Herd[1].transform);
+        Assert.False(Play.Level.invulnerability);
+        Assert.All(Herd, p => Assert.Equal(0, Blinking(p)));
+
+        // Past the cooldown, one more than 10 behind the start bursts at the left edge.
+        Host.Run(3.1f);
+        Herd[1].transform.position = new Vector3(-11, -20, 0);
+        Host.Frame();
+        Assert.Single(Herd);
         Assert.Equal(new Vector2(-540, 0), point.anchoredPosition);
         Assert.Equal(270, point.eulerAngles.z, 3);
     }

@@ -197,6 +197,24 @@ public class HerdTests
     }
 
     [Fact]
+    public void TwoSpacingPickupsEachUndoTheirOwnHalving()
+    {
+        Play.StartRun();
+        LevelManager level = Play.Level;
+        float spacing = level.DistanceBetweenCharacters;
+        GameObject second = Pickup("Pow_03", true);
+        Touch(Pickup("Pow_03"), Leader);
+        Assert.Equal(spacing * 0.5f, level.DistanceBetweenCharacters);
+        Host.Run(1);
+        Touch(second, Leader);
+        Assert.Equal(spacing * 0.25f, level.DistanceBetweenCharacters);
+        Host.Run(3.1f);
+        Assert.Equal(spacing * 0.5f, level.DistanceBetweenCharacters);
+        Host.Run(1);
+        Assert.Equal(spacing, level.DistanceBetweenCharacters);
+    }
+
+    [Fact]
     public void NewInvulnerabilityIsNotEndedByAnOlderOne()
     {
         Play.StartRun();
@@ -234,25 +252,29 @@ public class HerdTests
     public void PowerUpsTakePlayersOnlyAndFruitAndCakeAlsoInvulnerability()
     {
         Play.StartRun();
-        int herd = Herd.Count;
         Collider stranger = new GameObject("Stranger").AddComponent<BoxCollider>();
         foreach (string name in new[] { "Pow_01", "Pow_02", "Pow_03", "Cake", "Watermelon" })
         {
             Assert.True(Touch(Pickup(name), stranger).activeSelf);
         }
 
-        Herd[0].tag = "Invulnerability";
+        // For the 3 s after a hit the herd is tagged "Invulnerability".
+        Touch(Pickup("Mine"), Herd[2].GetComponent<Collider>());
+        int herd = Herd.Count;
         foreach (string name in new[] { "Pow_01", "Pow_02", "Pow_03" })
         {
             Assert.True(Touch(Pickup(name), Leader).activeSelf);
         }
-        Assert.False(Play.Level.jumpPOW || Play.Level.invulnerability);
+        Assert.False(Play.Level.jumpPOW);
         Assert.False(Touch(Pickup("Watermelon"), Leader).activeSelf);
         Assert.Equal(1, GameControll.instance.matchCounter);
         Assert.False(Touch(Pickup("Cake"), Leader).activeSelf);
         Host.Run(1.2f);
         Assert.Equal(herd + 3, Herd.Count);
         Assert.Equal("Invulnerability", Herd[herd + 2].tag);
+        Assert.Equal(Color.red, Herd[herd + 2].GetComponent<PlayerMinion>().model.GetComponent<Renderer>().material.color);
+        Host.Run(2);
+        Assert.All(Herd, p => Assert.Equal("Player", p.tag));
     }
 
     [Fact]

@@ -219,6 +219,8 @@ public class LevelTests
         vfx.PlayCharacterAirJump(true, leader.position, leader);
         Assert.Equal("characterAirJump(Clone)", anchor.GetChild(anchor.childCount - 1).name);
         vfx.PlayCharacterGrows(true, leader.position, leader);
+        Assert.Equal("characterGrows(Clone)", anchor.GetChild(anchor.childCount - 1).name);
+        vfx.PlayCharacterGrows(false, leader.position, leader);
         Assert.Equal("characterGrows(Clone)", leader.Cast<Transform>().Last().name);
 
         vfx.PowerUpTrail(leader, 1, "Jump");

@@ -246,6 +246,23 @@ public class StartTests
     }
 
     [Fact]
+    public void HiddenProgressBarAtLevel31AndInTheTutorialIgnoresClusters()
+    {
+        foreach (string scene in new[] { "SR_Gameplay", Scenes.Tutorial })
+        {
+            Load(scene, () => PlayerPrefs.SetInt("Level", 31));
+            Host.Run(1);
+            Tap();
+            Host.Run(4);
+            Assert.False(Play.Gui.progressLevel.gameObject.activeSelf);
+            string cluster = scene == Scenes.Tutorial ? "Cluster_Tutorial" : "Cluster_Start";
+            Play.Level.CurrentPlayableCharacters[0].SendMessage("OnTriggerEnter", Find(cluster).GetComponent<Collider>());
+            Host.Run(1);
+            Assert.DoesNotContain(Host.Log, line => line.Contains("Coroutine"));
+        }
+    }
+
+    [Fact]
     public void TutorialStartsAfterTheCountdownAndStopsTimeOnContact()
     {
         Play.Scene(Scenes.Tutorial);

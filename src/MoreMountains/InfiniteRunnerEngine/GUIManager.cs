@@ -1366,9 +1366,6 @@ namespace MoreMountains.InfiniteRunnerEngine
                 }
                 else
                 {
-                    // This branch reports the DOUBLE view a second time.
-                    GameControll.instance.GA_viewAd(GameControll.instance.maxLevel, "DOUBLE");
-
                     Time.timeScale = 1;
 
                     finalScoreOptions.SetActive(false);

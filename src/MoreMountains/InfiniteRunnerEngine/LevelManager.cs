@@ -980,6 +980,7 @@ namespace MoreMountains.InfiniteRunnerEngine
 			for (int i = 0; i < GameControll.instance._levelManager.CurrentPlayableCharacters.Count; i++) {
 				PlayerMinion tmp2 = (GameControll.instance._levelManager.CurrentPlayableCharacters [i]).gameObject.GetComponent<PlayerMinion> ();
 				tmp2.mesh3d.GetComponent<Renderer> ().material.SetFloat ("_GlowFade", 0);
+				tmp2.tag = "Invulnerability";
 			}
 
 			for (int i = 0; i < Singleton<LevelManager>.Instance.CurrentPlayableCharacters.Count; i++) {
@@ -1242,17 +1243,16 @@ namespace MoreMountains.InfiniteRunnerEngine
 		private IEnumerator onPowerUpReshapeSwarmCoroutine(float swarmShapeModifierVal, float durationSeconds)
 		{
 			swarmShapeModifier = swarmShapeModifierVal;
-			// The spacing is multiplied and then divided by the same modifier, so overlapping
-			// pickups restore the right values only if they use the same modifier; a modifier of 0
-			// divides by zero.
+			// The spacing is multiplied and later divided by this pickup's own modifier; a modifier
+			// of 0 divides by zero.
 			DistanceBetweenCharacters = DistanceBetweenCharacters * swarmShapeModifier;
 			DistanceBetweenSwarmRows = DistanceBetweenSwarmRows * swarmShapeModifier;
 			reshapeSwarm ();
 
 			yield return new WaitForSeconds(durationSeconds);
 
-			DistanceBetweenCharacters = DistanceBetweenCharacters / swarmShapeModifier;
-			DistanceBetweenSwarmRows = DistanceBetweenSwarmRows / swarmShapeModifier;
+			DistanceBetweenCharacters = DistanceBetweenCharacters / swarmShapeModifierVal;
+			DistanceBetweenSwarmRows = DistanceBetweenSwarmRows / swarmShapeModifierVal;
 			swarmShapeModifier = 1;
 			reshapeSwarm ();
 		}
