@@ -38,8 +38,7 @@ public class LevitationController : MonoBehaviour
     {
         if (Levitation)
         {
-            StopCoroutine(GoingUp());
-            StopCoroutine(GoingDown());
+            StopAllCoroutines();
             // Kills any tween still running before the position is reset, so it cannot move the
             // object after the reset.
             transform.DOKill();
@@ -91,9 +90,12 @@ public class LevitationController : MonoBehaviour
     {
         if(horizontal)
         {
-            transform.DOLocalMoveX(transform.localPosition.x - height, translationTimeMe).SetEase(Ease.InOutQuad);
-            yield return new WaitForSeconds(translationTimeMe + waitTimeBeforeChangeDirectiont+0.01f);
-            StartCoroutine(GoingUp());
+            if(coroutineEnable)
+            {
+                transform.DOLocalMoveX(transform.localPosition.x - height, translationTimeMe).SetEase(Ease.InOutQuad);
+                yield return new WaitForSeconds(translationTimeMe + waitTimeBeforeChangeDirectiont+0.01f);
+                StartCoroutine(GoingUp());
+            }
         }            
         else
         {

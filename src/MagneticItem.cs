@@ -11,6 +11,12 @@ public class MagneticItem : MonoBehaviour
     [HideInInspector] public Vector3 parentLocalPosition;
     public bool allowCaptureByMinions = true;
 
+    private void Awake()
+    {
+        // The parent's starting spot, so the first enable leaves the pickup where it was placed.
+        parentLocalPosition = transform.parent.localPosition;
+    }
+
     private void OnEnable()
     {
         player = null;
@@ -31,7 +37,7 @@ public class MagneticItem : MonoBehaviour
         {
              // Moves at followSpeed units per second, e.g. 20 * 0.016 = 0.32 units per frame at 60
              // fps.
-             transform.parent.position = Vector3.MoveTowards(transform.position, player.transform.position, Time.deltaTime * followSpeed);
+             transform.parent.position = Vector3.MoveTowards(transform.parent.position, player.transform.position, Time.deltaTime * followSpeed);
         }
     }
 

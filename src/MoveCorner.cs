@@ -47,7 +47,8 @@ public class MoveCorner : MonoBehaviour
             transform.DOMove(finish.position, enterTime).SetEase(Ease.InOutCubic);
 
             textTransform.GetComponent<Text>().text = content;
-            // The text arrives 0.15 s after the ribbon.
+            // The text is parked again and arrives 0.15 s after the ribbon.
+            textTransform.transform.localPosition = initPosText + new Vector3(300, 0, 0);
             textTransform.transform.DOLocalMoveX(initPosText.x, enterTime + 0.15f).SetEase(Ease.InOutCubic);
 
             ChangeColor(colorid);

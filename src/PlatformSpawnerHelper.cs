@@ -104,7 +104,7 @@ public class PlatformSpawnerHelper : MonoBehaviour
                         if (i == pool.Count - 1)
                         {
                             GameObject currentPrefab = Resources.Load<GameObject>("Prefabs/" + type);
-                            GameObject enemy = Instantiate(currentPrefab, transform.position, Quaternion.identity, transform);
+                            GameObject enemy = Instantiate(currentPrefab, transform.position, transform.rotation, transform);
 
                             string[] data = enemy.name.Split('(');
                             enemy.name = data[0];

@@ -17,8 +17,7 @@ public class SmashEffect : MonoBehaviour
 		Vector3 randomRotation = new Vector3(Random.Range(500, 1000), Random.Range(500, 1000), Random.Range(500, 1000));
 		// The object is destroyed after the 4 s rotation, which cuts short a longer move tween.
 		transform.DOLocalRotate(randomRotation, 4, RotateMode.FastBeyond360).SetEase(Ease.OutCirc).OnComplete(CompleteMoveCallback);
-		// The target is 60 units along the direction away from the hazard. DOMove goes to the
-		// negated vector as an absolute position.
+		// The target is 60 units from the character along the direction away from the hazard.
 		Vector3 newVec = (hazzardPosition - transform.position).normalized * 60f;
 
         // A hazard at or behind the character gives the faster 10.5 s move. One ahead of it gives
@@ -31,7 +30,7 @@ public class SmashEffect : MonoBehaviour
         {
             tweenspeed = 20.5f;
         }
-        transform.DOMove(-newVec, tweenspeed).SetEase(Ease.OutCirc);
+        transform.DOMove(transform.position - newVec, tweenspeed).SetEase(Ease.OutCirc);
         StartCoroutine(Explosion(3.4f));
     }
 

@@ -78,6 +78,7 @@ public class TextGamePlayGamanager : MonoBehaviour
         rateUs.text = GameControll.instance.HashTableLang.GetUITextTutorial("RateUs");
         continuePauseTxt.text = GameControll.instance.HashTableLang.GetUITextTutorial("ContinuePause");
         menu.text = GameControll.instance.HashTableLang.GetUITextTutorial("Menu");
+        contact.text = GameControll.instance.HashTableLang.GetUITextTutorial("Contact");
         // claimClone reuses the "Claim" key so that both buttons read the same.
         claimClone.text = GameControll.instance.HashTableLang.GetUITextTutorial("Claim");
 

@@ -272,9 +272,8 @@ public class TimerControl : MonoBehaviour {
         }
         for (int i = 0; i < secondsForAmbientParticles.Length; i++) {
             if (loopVariable == secondsForAmbientParticles[i]) {
-                // Only earlier entries are switched off here, so ambient effects with a later
-                // index are never turned off by this method.
-                for (int j = 0; j < i; j++) {
+                // Every other entry's effect is switched off, unless it shares this second.
+                for (int j = 0; j < secondsForAmbientParticles.Length; j++) {
                     if (j != i && loopVariable != secondsForAmbientParticles[j]) {
                         ambientParticles[j].SetActive(false);
                     }

@@ -10,8 +10,8 @@ public class UIHashtableLang : MonoBehaviour
 {
     public SystemLanguage OSLang;
     /// <summary>
-    /// Starts as an empty table, so for device languages other than English or Spanish every lookup
-    /// returns null.
+    /// Starts as an empty table until Awake picks the device language's table, English for any
+    /// language other than Spanish.
     /// </summary>
     Hashtable defaultUi;
     public Hashtable UiTextTutorialENG ;
@@ -50,6 +50,7 @@ public class UIHashtableLang : MonoBehaviour
         UiTextTutorialENG.Add("RateUs", "Rate us");
         UiTextTutorialENG.Add("ExitGame", "Exit Game");
         UiTextTutorialENG.Add("Menu", "Menu");
+        UiTextTutorialENG.Add("Contact", "Contact");
         UiTextTutorialENG.Add("DistanceUnit", "Yds");
         UiTextTutorialENG.Add("MSG_LoseMinion", "WATCH OUT!");
         UiTextTutorialENG.Add("MSG_PowJump", "FLY!");
@@ -98,6 +99,7 @@ public class UIHashtableLang : MonoBehaviour
         UiTextTutorialESP.Add("RateUs", "Calíficanos");
         UiTextTutorialESP.Add("ExitGame", "Salir");
         UiTextTutorialESP.Add("Menu", "Menú");
+        UiTextTutorialESP.Add("Contact", "Contacto");
         UiTextTutorialESP.Add("DistanceUnit", "Mts");
         UiTextTutorialESP.Add("MSG_LoseMinion", "¡TEN CUIDADO!");
         UiTextTutorialESP.Add("MSG_PowJump", "¡VUELA!");
@@ -127,7 +129,7 @@ public class UIHashtableLang : MonoBehaviour
 
 
     void DetectLanguage (SystemLanguage _OSLang) {
-        // Languages other than the two handled leave the empty default table in place.
+        // Languages other than the two handled fall back to English.
         switch (_OSLang) {
 
             case SystemLanguage.English:
@@ -137,12 +139,16 @@ public class UIHashtableLang : MonoBehaviour
             case SystemLanguage.Spanish:
                 defaultUi = UiTextTutorialESP;
                 break;
+
+            default:
+                defaultUi = UiTextTutorialENG;
+                break;
         }
     }
 
     /// <summary>
-    /// Returns null for a missing key or an unsupported language, because the Hashtable indexer
-    /// returns null and as string passes it through.
+    /// Returns null for a missing key, because the Hashtable indexer returns null and as string
+    /// passes it through.
     /// </summary>
     public string GetUITextTutorial(string datakey) {
         return (defaultUi[datakey] as string);

@@ -192,8 +192,9 @@ public class VFXControll: MonoBehaviour
             }
             else
             {
-                // The burst plays before the destroy, because PlayExplosionPlayer reads
-                // tempPoint's current position.
+                // The burst plays at the edge crossing before the destroy, because
+                // PlayExplosionPlayer reads tempPoint's current position.
+                tempPoint.GetComponent<RectTransform>().localPosition = intersection;
                 PlayExplosionPlayer();
                 Destroy(tempTransform.gameObject);
                 // Clearing the reference stops tracking until SmashEffect assigns a new transform.

@@ -12,7 +12,7 @@ public class Zoom : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        c = GameObject.FindWithTag("Main Camera").GetComponent<Camera>();
+        c = GameObject.FindWithTag("MainCamera").GetComponent<Camera>();
     }
 
     // Update is called once per frame

@@ -46,7 +46,7 @@ public class scaleTimeForTutorial : MonoBehaviour
         if (Time.timeScale < 1)
         {
             // Time is raised in steps of 0.5 from 0.001, reaching 1 after two steps.
-            Time.timeScale += 0.5f;
+            Time.timeScale = Mathf.Min(Time.timeScale + 0.5f, 1);
             yield return new WaitForSeconds(0.001f);
             StartCoroutine(ResumeTime());
         }

@@ -13,7 +13,9 @@ public float delay;
 
     void Start()
     {
-        StartCoroutine(Delay());
+        // The wait runs on the game's controller, which stays active while this object is hidden.
+        GameControll.instance.StartCoroutine(Delay());
+        gameObject.SetActive(false);
     }
 
     // Update is called once per frame
@@ -23,8 +25,7 @@ public float delay;
     }
 
     /// <summary>
-    /// Activates this object after delay seconds; the coroutine needs the object active to run at
-    /// all.
+    /// Activates this object after delay seconds; a hidden object runs no coroutine of its own.
     /// </summary>
     IEnumerator Delay(){
           

@@ -182,6 +182,7 @@ namespace UnityEngine
             return Scheduler.Start(this, routine);
         }
         public void StopCoroutine(IEnumerator routine) { if (routine != null) Scheduler.Stop(this, routine); }
+        public void StopAllCoroutines() => Scheduler.StopAll(this);
 
         public void Invoke(string methodName, float time) => Scheduler.Invoke(this, methodName, time);
     }

@@ -95,6 +95,11 @@ public class GameOverTests
         Transform first = Play.Level.activePlatforms[0].transform;
         Assert.True(first.position.x > Play.Level.edgePlatform.transform.position.x);
         Assert.Equal(20f, Play.Level.activePlatforms[1].transform.position.x - first.position.x, 3);
+        // Going on with the herd that is there: slowed, then back to normal speed.
+        Play.Level.ContinueGame(false);
+        Assert.Equal(0.1f, Time.timeScale, 3);
+        Host.Run(2);
+        Assert.Equal(1f, Time.timeScale);
 
         AllDie();
         Assert.Equal("100", Text("ContinueWithCoins/Cost"));

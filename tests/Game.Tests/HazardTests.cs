@@ -222,9 +222,12 @@ public class HazardTests
     static Vector3 KnockOut(PlayableCharacter p, float dx)
     {
         GameObject mesh = p.GetComponent<PlayerMinion>().mesh3d;
-        p.GetComponent<PlayerMinion>().DieByHazard(p.transform.position + new Vector3(dx, 0, 0));
+        Vector3 from = mesh.transform.position;
+        p.GetComponent<PlayerMinion>().DieByHazard(from + new Vector3(dx, 0, 0));
         Host.Frame();
         Assert.Null(mesh.transform.parent);
+        Assert.Equal(from.y, mesh.transform.position.y, 3);   // straight away from the hazard
+        Assert.Equal(from.z, mesh.transform.position.z, 3);
         Assert.NotEqual(Quaternion.identity, mesh.transform.rotation);
         Assert.NotEqual(Vector3.zero, Vfx.tempPoint.GetComponent<RectTransform>().localPosition);
         for (int i = 0; i < 120 && mesh != null; i++) Host.Frame();
@@ -240,13 +243,13 @@ public class HazardTests
         Play.StartRun();
         // Away from a hazard ahead it leaves by the left edge (x -540), from one behind by the right.
         Vector3 burst = KnockOut(Herd[2], 3);
-        Assert.InRange(burst.x, -640, -540);
+        Assert.Equal(-540, burst.x, 1);
         Assert.InRange(burst.y, -960, 960);
         Host.Run(1.1f);
         Assert.Equal(Vector3.zero, Vfx.tempPoint.GetComponent<RectTransform>().localPosition);
         Assert.Equal(0, Vfx.tempPoint.transform.childCount);
         burst = KnockOut(Herd[1], -3);
-        Assert.InRange(burst.x, 540, 640);
+        Assert.Equal(540, burst.x, 1);
     }
 
     [Fact]

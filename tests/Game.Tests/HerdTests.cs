@@ -218,7 +218,7 @@ public class HerdTests
     public void NewInvulnerabilityIsNotEndedByAnOlderOne()
     {
         Play.StartRun();
-        GameObject second = Pickup("Pow_02", true);
+        GameObject second = Pickup("Pow_02", true), third = Pickup("Pow_02", true);
         Touch(Pickup("Pow_02"), Leader);
         Host.Run(3);
         Touch(second, Herd[1].GetComponent<Collider>());
@@ -227,6 +227,15 @@ public class HerdTests
         Assert.True(Play.Level.invulnerability);
         Host.Run(2.6f);
         Assert.False(Play.Level.invulnerability);
+
+        // Nor by the blinking of a hit before it: the first hit's 3 s are over, the second's not.
+        Play.Level.KillCharacter(Herd[2], false);
+        Host.Run(1);
+        Play.Level.KillCharacter(Herd[1], false);
+        Host.Run(2.1f);
+        Touch(third, Leader);
+        Host.Run(1);
+        Assert.True(Play.Level.invulnerability);
     }
 
     [Fact]
@@ -282,6 +291,7 @@ public class HerdTests
     {
         Play.StartRun();
         GameObject coin = Pickup("MagneticCoinHolder").transform.Find("MagneticCoin").gameObject;
+        Assert.Equal(Vector3.up, coin.transform.localPosition);   // where the scene put it
         Vector3 start = coin.transform.position;
         Transform player = Herd[1].transform;
 

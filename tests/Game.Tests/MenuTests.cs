@@ -175,6 +175,13 @@ public class MenuTests
         Assert.True(Hud("BuyCharacterConfirmation").activeSelf);
         Assert.Equal("400", Hud("BuyCharacterConfirmation/Cost").GetComponent<Text>().text);
         Assert.NotNull(Hud("BuyCharacterConfirmation").transform.Find("MainSceenCharacter(Clone)/Character_Zebra(Clone)"));
+        // Closed and opened again, one preview stage stays.
+        Host.Click(Hud("BuyCharacterConfirmation/Close"), Play.Gui.CloseConfirmation);
+        Host.Frame();
+        Assert.Null(Hud("BuyCharacterConfirmation").transform.Find("MainSceenCharacter(Clone)"));
+        Host.Run(0.5f);
+        Tap("Zebra");
+        Assert.Single(Hud("BuyCharacterConfirmation").transform.Cast<Transform>(), t => t.name == "MainSceenCharacter(Clone)");
 
         Host.Click(Hud("BuyCharacterConfirmation/Buy"), Play.Gui.BuyCharacter);
         Host.Run(0.5f);

@@ -118,7 +118,7 @@ public class StartTests
     {
         Assert.Equal("Tap to play", LangFor("en-US").GetUITextTutorial("TapToPlay"));
         Assert.Equal("Presiona para jugar", LangFor("es-MX").GetUITextTutorial("TapToPlay"));
-        Assert.Null(LangFor("fr-FR").GetUITextTutorial("TapToPlay"));
+        Assert.Equal("Tap to play", LangFor("fr-FR").GetUITextTutorial("TapToPlay"));   // other languages read English
         Assert.Null(LangFor("en-US").GetUITextTutorial("NoSuchKey"));
     }
 
@@ -200,7 +200,7 @@ public class StartTests
     [Fact]
     public void SpeedStopsAtTheMaximum()
     {
-        Play.Scene("SR_Gameplay");
+        Play.StartRun();
         LevelManager level = Play.Level;
         Host.Run((level.MaximumSpeed - level.InitialSpeed) / level.SpeedAcceleration + 5);
         // It may pass the maximum by one frame's increase, no more.

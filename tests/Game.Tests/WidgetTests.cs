@@ -98,6 +98,16 @@ public class WidgetTests
         Assert.InRange(seen["pusher"].Max(), 2.9f, 3.1f);  // pushes out and pulls back
         Assert.InRange(seen["pusher"].Min(), -0.1f, 0.1f);
 
+        // Switched off and on mid-bob, it bobs once again, not twice over.
+        LevitationController bob = coin.GetComponent<LevitationController>();
+        Host.Run(0.3f);
+        bob.enabled = false;
+        bob.enabled = true;
+        var bobbed = new List<float>();
+        for (int i = 0; i < 300; i++) { Host.Frame(); bobbed.Add(coin.localPosition.y - coinY); }
+        Assert.InRange(bobbed.Max(), 0.29f, 0.31f);
+        Assert.InRange(bobbed.Min(), -0.01f, 0.01f);
+
         coin.gameObject.SetActive(false);
         Assert.Equal(coinY, coin.localPosition.y, 2);
         pusher.position += Vector3.forward;
@@ -180,6 +190,13 @@ public class WidgetTests
         Set(label.gameObject.AddComponent<tickTack>(), "_tickTack", label);
         Host.Run(3.05f);
         Assert.Equal("3", label.text);
+
+        GameObject late = new GameObject("Late");
+        late.AddComponent<setActiceDelayed>().delay = 1;
+        Host.Frame();
+        Assert.False(late.activeSelf);   // hidden until its delay has passed
+        Host.Run(1.05f);
+        Assert.True(late.activeSelf);
     }
 
     static void Set(object target, string field, object value)

@@ -166,6 +166,7 @@ namespace MoreMountains.InfiniteRunnerEngine
         private int matchCount;
 
         private IEnumerator afterMatchCo;
+        private IEnumerator powCo;
 
         public GameObject ScoreText;
 
@@ -530,16 +531,19 @@ namespace MoreMountains.InfiniteRunnerEngine
             powStartTime = Time.time + duration;
 
 
-            StartCoroutine(DecreasePowDuration());
+            // A power that is still counting down hands the icon over to the new one.
+            if (powCo != null)
+                StopCoroutine(powCo);
+            powCo = DecreasePowDuration();
+            StartCoroutine(powCo);
 
         }
 
 
         IEnumerator DecreasePowDuration()
         {
-            // Works out the full length once, so the fill goes from 1 down to 0. If a new power
-            // starts, powStartTime moves later and this older coroutine keeps running, using its
-            // own total.
+            // Works out the full length once, so the fill goes from 1 down to 0. A new power stops
+            // this coroutine and starts its own with its own total.
             float totalDuration = powStartTime - Time.time;
             while (powStartTime > Time.time)
             {
@@ -654,11 +658,11 @@ namespace MoreMountains.InfiniteRunnerEngine
         public void ConfirmationCharacter(int cost,  string _animalName,global::CharacterData _character)
         {
 
-            // Only one preview animal is kept. A previous one is destroyed before the new one is
-            // loaded.
+            // Only one preview stage is kept. A previous one is destroyed with its animal before the
+            // new one is loaded.
             if (animalToBuy != null)
             {
-                Destroy(animalToBuy);
+                Destroy(animalToBuy.transform.parent.gameObject);
             }
 
 
@@ -700,7 +704,7 @@ namespace MoreMountains.InfiniteRunnerEngine
             shadowWinMain.gameObject.SetActive(false);
 
             buyCharacterConfirmation.SetActive(false);
-            Destroy(animalToBuy);
+            Destroy(animalToBuy.transform.parent.gameObject);
         }
 
         public void OpenStore()
@@ -988,12 +992,12 @@ namespace MoreMountains.InfiniteRunnerEngine
         {
 
             float lerpValue = 0;
-            // Alpha rises 2 per unscaled fixed-step second and the loop stops at 2, not 1. The
-            // screen is fully black after about half a second, and the scene loads after about one
-            // second. Unscaled time lets the fade run while paused.
+            // Alpha rises 2 per unscaled second and the loop stops at 2, not 1. The screen is fully
+            // black after half a second, and the scene loads after one second. Unscaled time lets
+            // the fade run while paused.
             while (lerpValue<2)
             {
-                lerpValue += Time.fixedUnscaledDeltaTime*2;
+                lerpValue += Time.unscaledDeltaTime*2;
                 
                 Fader.color = new Color (0, 0, 0, lerpValue);
                 

@@ -382,7 +382,7 @@ namespace MoreMountains.InfiniteRunnerEngine
 			// The save zone is put at a fixed world position for every continue.
 			saveZone.transform.position = new Vector3 (8, -3, 0);
 
-			float edgeWidth = activePlatforms [0].GetComponent<BoxCollider> ().bounds.size.x;
+			float edgeWidth = edgePlatform.GetComponent<BoxCollider> ().bounds.size.x;
 
 			float currentPos = activePlatforms [0].transform.position.x;
 
@@ -429,6 +429,8 @@ namespace MoreMountains.InfiniteRunnerEngine
 				}
 				yield return null;
 			}
+			// The last step passes 1, so normal speed is set exactly.
+			Time.timeScale = 1;
 		}
 
 		public void AddAnimalBought(global::CharacterData ch){
@@ -771,8 +773,11 @@ namespace MoreMountains.InfiniteRunnerEngine
             _savedPoints = GameManager.Instance.Points;
             _started = System.DateTime.UtcNow;
 
+			// the level only runs once the game is in progress
+			if (GameManager.Instance.Status == GameManager.GameStatus.GameInProgress)
+			{
 				// we add the distance traveled between the previous and this frame
-				DistanceTraveled = DistanceTraveled + (Speed * Time.fixedDeltaTime);
+				DistanceTraveled = DistanceTraveled + (Speed * Time.deltaTime);
 				// we accelerate our character
 				if (Speed < MaximumSpeed)
 				{
@@ -785,6 +790,7 @@ namespace MoreMountains.InfiniteRunnerEngine
 				HandleSpeedFactor();
 
 				RunningTime += Time.deltaTime;
+			}
 		}
 
 		/// <summary>
@@ -993,7 +999,8 @@ namespace MoreMountains.InfiniteRunnerEngine
 		IEnumerator DesactivateInvulnerability(){
 			
 				yield return new WaitForSeconds (timeInvulnerability);
-				invulnerability = false;
+				// A power-up's invulnerability still running is left to end on its own.
+				invulnerability = invulnerabilityCo != null;
 
 			for (int i = 0; i < Singleton<LevelManager>.Instance.CurrentPlayableCharacters.Count; i++) {
 				PlayerMinion tmp2 = (GameControll.instance._levelManager.CurrentPlayableCharacters [i]).gameObject.GetComponent<PlayerMinion> ();
@@ -1230,6 +1237,7 @@ namespace MoreMountains.InfiniteRunnerEngine
 			yield return new WaitForSeconds(durationSeconds);
 
 			invulnerability = false;
+			invulnerabilityCo = null;
 		}
 
 		[HideInInspector]
