@@ -24,7 +24,7 @@ public class CharacterCost : MonoBehaviour
         // Both prefabs load from Resources. The name must match a "CharacterModels/Character_" +
         // name asset, or Instantiate gets null.
         GameObject mainCharacter = Instantiate((Resources.Load("MainSceenCharacter") as GameObject), transform);
-        mainCharacter.name = name.ToString();
+        mainCharacter.name = name;
         GameObject animalPrefab = Instantiate((Resources.Load("CharacterModels/Character_" + name) as GameObject), mainCharacter.transform);
         // This sets the layer on the root model object only.
         animalPrefab.layer = LayerMask.NameToLayer("UI");

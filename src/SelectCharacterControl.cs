@@ -26,7 +26,7 @@ public class SelectCharacterControl : MonoBehaviour, IDragHandler, IEndDragHandl
         {
             // Names other than "Character" must contain "_" followed by the id, for example
             // "Animal_3" gives "3"; without an underscore, splitArray[1] throws.
-            string[] splitArray = gameObject.name.Split(char.Parse("_"));
+            string[] splitArray = gameObject.name.Split('_');
             iDanimal = splitArray[1];
         }
 

@@ -219,17 +219,17 @@ public class VFXControll: MonoBehaviour
     {
         if (anchorWorld)
         {
-            GameObject charGrows = (GameObject)Instantiate(characterGrows, position, Quaternion.identity, anchorVFX);
+            GameObject charGrows = Instantiate(characterGrows, position, Quaternion.identity, anchorVFX);
         }
         else
         {
-            GameObject charGrows = (GameObject)Instantiate(characterGrows, position, Quaternion.identity, anchorObject);
+            GameObject charGrows = Instantiate(characterGrows, position, Quaternion.identity, anchorObject);
         }
     }
 
     public void PlaySmokeTrailPlayer(Transform minion)
     {
-        GameObject smoke = (GameObject)Instantiate(smokeTrailPlayer, minion.position, Quaternion.identity, minion);
+        GameObject smoke = Instantiate(smokeTrailPlayer, minion.position, Quaternion.identity, minion);
     }
 
     /// <summary>
@@ -267,7 +267,7 @@ public class VFXControll: MonoBehaviour
             tempPoint.GetComponent < RectTransform>().anchoredPosition = new Vector2(-canvas.rect.width / 2, 0);
             // The spawn position is overwritten two lines later. Only the parenting to tempPoint
             // matters here.
-            vfxSmash = (GameObject)Instantiate(eplosionPlayer, Camera.main.transform.position, Quaternion.identity, tempPoint.transform);
+            vfxSmash = Instantiate(eplosionPlayer, Camera.main.transform.position, Quaternion.identity, tempPoint.transform);
             tempPoint.transform.Rotate(0, 0, -90);
 
             vfxSmash.transform.position = tempPoint.transform.position;
@@ -278,7 +278,7 @@ public class VFXControll: MonoBehaviour
         else
         {
             tempPoint.GetComponent<RectTransform>().anchoredPosition = new Vector2(leadPoint.GetComponent<RectTransform>().anchoredPosition.x, -canvas.rect.height / 2);
-            vfxSmash = (GameObject)Instantiate(eplosionPlayer, Camera.main.transform.position, Quaternion.identity, tempPoint.transform);
+            vfxSmash = Instantiate(eplosionPlayer, Camera.main.transform.position, Quaternion.identity, tempPoint.transform);
 
             vfxSmash.transform.position = tempPoint.transform.position;
             vfxSmash.transform.localScale = new Vector3(30, 30, 30);
@@ -327,7 +327,7 @@ public class VFXControll: MonoBehaviour
         GameObject vfxSmash = null;
         tempPoint.transform.eulerAngles = new Vector3(0, 0, 0);
 
-        vfxSmash = (GameObject)Instantiate(eplosionPlayer, Camera.main.transform.position, Quaternion.identity, tempPoint.transform);
+        vfxSmash = Instantiate(eplosionPlayer, Camera.main.transform.position, Quaternion.identity, tempPoint.transform);
 
         vfxSmash.transform.position = tempPoint.transform.position;
         vfxSmash.transform.localScale = new Vector3(30, 30, 30);
@@ -361,23 +361,23 @@ public class VFXControll: MonoBehaviour
         switch (type)
         {
             case "Brick":
-                vfxExplosion = (GameObject)Instantiate(explosionBrick, pos, Quaternion.identity, anchorVFX);
+                vfxExplosion = Instantiate(explosionBrick, pos, Quaternion.identity, anchorVFX);
                 GameControll.instance._sfxControll.Destruction();
                 break;
             case "Concrete":
-                vfxExplosion = (GameObject)Instantiate(explosionConcrete, pos, Quaternion.identity, anchorVFX);
+                vfxExplosion = Instantiate(explosionConcrete, pos, Quaternion.identity, anchorVFX);
                 GameControll.instance._sfxControll.Destruction();
                 break;
             case "ConcreteBig":
-                vfxExplosion = (GameObject)Instantiate(explosionConcreteBig, pos, Quaternion.identity, anchorVFX);
+                vfxExplosion = Instantiate(explosionConcreteBig, pos, Quaternion.identity, anchorVFX);
                 GameControll.instance._sfxControll.Destruction();
                 break;
             case "Metal":
-                vfxExplosion = (GameObject)Instantiate(explosionMetal, pos, Quaternion.identity, anchorVFX);
+                vfxExplosion = Instantiate(explosionMetal, pos, Quaternion.identity, anchorVFX);
                 GameControll.instance._sfxControll.Destruction();
                 break;
             case "RedMetal":
-                vfxExplosion = (GameObject)Instantiate(explosionRedMetal, pos, Quaternion.identity, anchorVFX);
+                vfxExplosion = Instantiate(explosionRedMetal, pos, Quaternion.identity, anchorVFX);
                 GameControll.instance._sfxControll.Destruction();
                 break;
         }
@@ -393,7 +393,7 @@ public class VFXControll: MonoBehaviour
     }
 
     public void PowerUpTrail(Transform parent, float duration, string type) {
-        GameObject vfxTrail = (GameObject)Instantiate(powerUpTrail, parent.transform.position, Quaternion.identity, parent);
+        GameObject vfxTrail = Instantiate(powerUpTrail, parent.transform.position, Quaternion.identity, parent);
 
         // Any type other than "Jump" is treated as invulnerability.
         if (type == "Jump")
@@ -434,14 +434,14 @@ public class VFXControll: MonoBehaviour
         {
             // With anchorWorld set, the effect stays in the world and travels with anchorVFX
             // instead of with the character.
-            GameObject charJump = (GameObject)Instantiate(characterJump, pos, Quaternion.identity, anchorVFX);
+            GameObject charJump = Instantiate(characterJump, pos, Quaternion.identity, anchorVFX);
             Vector3 parentScale = charJump.transform.parent.transform.localScale;
             charJump.transform.localScale = new Vector3(charJump.transform.localScale.x / parentScale.x, charJump.transform.localScale.y / parentScale.y, charJump.transform.localScale.z / parentScale.z);
             
         }
         else
         {
-            GameObject charJump = (GameObject)Instantiate(characterJump, pos, Quaternion.identity, anchorObject);
+            GameObject charJump = Instantiate(characterJump, pos, Quaternion.identity, anchorObject);
             Vector3 parentScale = charJump.transform.parent.transform.localScale;
             charJump.transform.localScale = new Vector3(charJump.transform.localScale.x / parentScale.x, charJump.transform.localScale.y / parentScale.y, charJump.transform.localScale.z / parentScale.z);
             
@@ -453,13 +453,13 @@ public class VFXControll: MonoBehaviour
         var pos = position + Vector3.down * anchorObject.localScale.y / 2;
         if (anchorWorld)
         {
-            GameObject charAirJump = (GameObject)Instantiate(characterAirJump, pos, Quaternion.identity, anchorVFX);
+            GameObject charAirJump = Instantiate(characterAirJump, pos, Quaternion.identity, anchorVFX);
             Vector3 parentScale = charAirJump.transform.parent.transform.localScale;
             charAirJump.transform.localScale = new Vector3(charAirJump.transform.localScale.x / parentScale.x, charAirJump.transform.localScale.y / parentScale.y, charAirJump.transform.localScale.z / parentScale.z);
         }
         else
         {
-            GameObject charAirJump = (GameObject)Instantiate(characterAirJump, pos, Quaternion.identity, anchorObject);
+            GameObject charAirJump = Instantiate(characterAirJump, pos, Quaternion.identity, anchorObject);
             Vector3 parentScale = charAirJump.transform.parent.transform.localScale;
             charAirJump.transform.localScale = new Vector3(charAirJump.transform.localScale.x / parentScale.x, charAirJump.transform.localScale.y / parentScale.y, charAirJump.transform.localScale.z / parentScale.z);
             

@@ -195,7 +195,7 @@ namespace MoreMountains.InfiniteRunnerEngine
 
             // The prefab path is "Levels/Level_<n>", with n saved under "Level" and defaulting to
             // 1; a missing prefab makes the instantiation fail.
-            GameObject level = Instantiate(Resources.Load(levelString) as GameObject) as GameObject;
+            GameObject level = Instantiate(Resources.Load(levelString) as GameObject);
             LevelPrefab levelPrefab = level.GetComponent<LevelPrefab>();
 			timerControl = levelPrefab.timerControl;
             platformsSpawners = levelPrefab.spawners;
@@ -1059,7 +1059,7 @@ namespace MoreMountains.InfiniteRunnerEngine
 		{
 			// we instantiate the explosion effect at the camera's position so it's properly oriented and visible
 			if (GameControll.instance._vfxControll.allCharactersDie != null) {
-				GameObject vFX = Instantiate (GameControll.instance._vfxControll.allCharactersDie) as GameObject;
+				GameObject vFX = Instantiate (GameControll.instance._vfxControll.allCharactersDie);
 				vFX.transform.position = new Vector3 (Camera.main.transform.position.x, Camera.main.transform.position.y, 0);
 			}                
 
@@ -1107,7 +1107,7 @@ namespace MoreMountains.InfiniteRunnerEngine
 			if (xVal == 0) { xVal = swarmRows; }
 			// Index 0 yields zVal 0, so callers pass indices from 1 upward for followers and place
 			// the leader separately.
-			int zVal = (int)Math.Ceiling((float)minionID / (float)swarmRows);
+			int zVal = (int)Math.Ceiling((float)minionID / swarmRows);
 			float X = 0;
 			int mulXFac = (int)Math.Floor((float)xVal / 2);
 
