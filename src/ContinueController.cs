@@ -69,7 +69,6 @@ public class ContinueController : MonoBehaviour
         {
             // The cast truncates, so 5.7 seconds left shows 5 and the last second shows 0.
             int lapsedTime = (int)(timeToReactivate - Time.realtimeSinceStartup);
-            float fill = lapsedTime / duration;
             counter.text = lapsedTime.ToString();
 
             yield return null;

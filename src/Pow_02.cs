@@ -10,7 +10,7 @@ public class Pow_02 : MonoBehaviour
         {
             // Index 1 of the idle effect array belongs to this power-up; the effect is parented so
             // it moves and deactivates with it.
-            var idleFx = Instantiate(GameControll.instance._vfxControll.idlePowerUp [1], transform.position, Quaternion.identity, transform);
+            Instantiate(GameControll.instance._vfxControll.idlePowerUp [1], transform.position, Quaternion.identity, transform);
         }
     }
 
@@ -30,7 +30,7 @@ public class Pow_02 : MonoBehaviour
 
             if (GameControll.instance._vfxControll.collectPowerUp != null)
             {
-                var oneShotBlast = Instantiate(GameControll.instance._vfxControll.collectPowerUp [1], transform.position, Quaternion.identity);
+                Instantiate(GameControll.instance._vfxControll.collectPowerUp [1], transform.position, Quaternion.identity);
             }
 
             // Sound and effect are started before the level manager applies invulnerability for

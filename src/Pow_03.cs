@@ -10,7 +10,7 @@ public class Pow_03 : MonoBehaviour
     {
         if (GameControll.instance._vfxControll.idlePowerUp != null)
         {
-            var idleFx = Instantiate(GameControll.instance._vfxControll.idlePowerUp [2], transform.position, Quaternion.identity, transform);
+            Instantiate(GameControll.instance._vfxControll.idlePowerUp [2], transform.position, Quaternion.identity, transform);
         }
     }
 
@@ -35,7 +35,7 @@ public class Pow_03 : MonoBehaviour
 
             if (GameControll.instance._vfxControll.collectPowerUp != null)
             {
-          var    oneShot = Instantiate(GameControll.instance._vfxControll.collectPowerUp [2], transform.position, Quaternion.identity);
+          Instantiate(GameControll.instance._vfxControll.collectPowerUp [2], transform.position, Quaternion.identity);
             }
 
          // swarmShapeModifier and durationSeconds are passed as set in the inspector; with the

@@ -219,17 +219,17 @@ public class VFXControll: MonoBehaviour
     {
         if (anchorWorld)
         {
-            GameObject charGrows = Instantiate(characterGrows, position, Quaternion.identity, anchorVFX);
+            Instantiate(characterGrows, position, Quaternion.identity, anchorVFX);
         }
         else
         {
-            GameObject charGrows = Instantiate(characterGrows, position, Quaternion.identity, anchorObject);
+            Instantiate(characterGrows, position, Quaternion.identity, anchorObject);
         }
     }
 
     public void PlaySmokeTrailPlayer(Transform minion)
     {
-        GameObject smoke = Instantiate(smokeTrailPlayer, minion.position, Quaternion.identity, minion);
+        Instantiate(smokeTrailPlayer, minion.position, Quaternion.identity, minion);
     }
 
     /// <summary>

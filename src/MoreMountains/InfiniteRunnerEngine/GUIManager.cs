@@ -1066,7 +1066,6 @@ namespace MoreMountains.InfiniteRunnerEngine
             continueWindow.SetActive(true);
             shadowWinGameplay.gameObject.SetActive(true);
 
-            int _coins = MoreMountains.Tools.Singleton<LevelManager>.Instance.currentCoins + PlayerPrefs.GetInt("coins");
             continueWindow.transform.DOPunchScale(continueWindow.transform.localScale * .2f, .2f, 2, .5f).SetUpdate(true);
 
             // The video option is offered only online and only once per run. Otherwise the coins

@@ -597,8 +597,6 @@ namespace MoreMountains.InfiniteRunnerEngine
 			Vector3 leaderPosition = CurrentPlayableCharacters [0].transform.position;
 			PlayableCharacter tmp = null;
 
-			GameObject instantiatedVFX;
-
 			// The selection is kept at a fixed length: the new animal is added at the front and
 			// the last entry dropped.
 			stampedeSelection.Insert (0, SOCh);
@@ -633,7 +631,6 @@ namespace MoreMountains.InfiniteRunnerEngine
 			CurrentPlayableCharacters.Insert (0, tmp);
 
 			PlayableCharacter tmp2;
-			Vector3 auxPos2 = new Vector3(0f,0f,0f);
 
 			// Only initial positions are reset here; the actual transforms are left to the tweens
 			// and to the movement that follows SetInitialPosition.
@@ -651,7 +648,7 @@ namespace MoreMountains.InfiniteRunnerEngine
 				}
 			}
 
-			instantiatedVFX = Instantiate (GameControll.instance._vfxControll.characterSpawnedAppear, tmp.transform.position, Quaternion.identity);
+			Instantiate (GameControll.instance._vfxControll.characterSpawnedAppear, tmp.transform.position, Quaternion.identity);
 
 			AudioClip characterSpawnSFXAudioClip = GameControll.instance._sfxControll.GetCharacterSpawns ();
 			if (characterSpawnSFXAudioClip != null)
@@ -675,7 +672,6 @@ namespace MoreMountains.InfiniteRunnerEngine
         {
             Vector3 leaderPosition = CurrentPlayableCharacters[0].transform.position;
 			PlayableCharacter tmp = null;
-			GameObject instantiatedVFX;
 			// Only the null-type branch creates a character; a non-null type leaves tmp null and
 			// the transform access below fails.
 			int i = UnityEngine.Random.Range (0, StampedeBase.Count);
@@ -697,7 +693,7 @@ namespace MoreMountains.InfiniteRunnerEngine
 
 			CurrentPlayableCharacters.Add (tmp);
 
-			instantiatedVFX = Instantiate (GameControll.instance._vfxControll.characterSpawnedAppear, tmp.transform.position, Quaternion.identity, tmp.transform);
+			Instantiate (GameControll.instance._vfxControll.characterSpawnedAppear, tmp.transform.position, Quaternion.identity, tmp.transform);
 
 			AudioClip characterSpawnSFXAudioClip = GameControll.instance._sfxControll.GetCharacterSpawns ();
 			if (characterSpawnSFXAudioClip != null)
@@ -1020,8 +1016,7 @@ namespace MoreMountains.InfiniteRunnerEngine
 		protected virtual IEnumerator KillCharacterCo(PlayableCharacter player)
 		{
 			bool wasTheLeader = false;
-			GameObject instantiatedVFX;
-			instantiatedVFX = Instantiate (GameControll.instance._vfxControll.characterShrinks, player.transform.position, Quaternion.identity,player.transform);
+			Instantiate (GameControll.instance._vfxControll.characterShrinks, player.transform.position, Quaternion.identity,player.transform);
 
 			AudioClip characterDieSFXAudioClip = GameControll.instance._sfxControll.GetCharacterDies ();
 			if (characterDieSFXAudioClip != null)
