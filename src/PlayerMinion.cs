@@ -39,7 +39,7 @@ public class PlayerMinion : MonoBehaviour
     [HideInInspector]
     public float jumpDelay;
 
-    [SerializeField] private UnityEngine.Projector shadow;
+    [SerializeField] private Projector shadow;
 
     Vector2 leadPos;
     Vector2 minePos;

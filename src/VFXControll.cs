@@ -208,7 +208,7 @@ public class VFXControll: MonoBehaviour
     {
         // Dividing speed by 10 scales the inspector value down. With speed 20, a level speed of 10
         // and a 1/60 s frame, the step is 2*10/60, about 0.33 units.
-        _movement = Direction * (speed/10) * MoreMountains.Tools.Singleton<MoreMountains.InfiniteRunnerEngine.LevelManager>.Instance.Speed * Time.deltaTime;
+        _movement = Direction * (speed/10) * Singleton<LevelManager>.Instance.Speed * Time.deltaTime;
         anchorVFX.transform.Translate(_movement, Space.World);
         // Acceleration is applied after the move, so the new speed takes effect from the next
         // frame.

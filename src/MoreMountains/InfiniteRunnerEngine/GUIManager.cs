@@ -13,7 +13,7 @@ namespace MoreMountains.InfiniteRunnerEngine
     /// <summary>
     /// A singleton class used to handle the GUI in the scene (pause, lives, icons, speedometer, etc)
     /// </summary>
-    public class GUIManager : MoreMountains.Tools.Singleton<GUIManager>, MMEventListener<MMGameEvent>
+    public class GUIManager : Singleton<GUIManager>, MMEventListener<MMGameEvent>
     {
         /// the pause screen object
         public GameObject PauseScreen;
@@ -322,16 +322,16 @@ namespace MoreMountains.InfiniteRunnerEngine
 
             // The best score is stored as the whole part of the points, so only a strictly greater
             // value replaces it.
-            if (PlayerPrefs.GetInt("bestScore",0) < (int)MoreMountains.Tools.Singleton<GameManager>.Instance.Points)
+            if (PlayerPrefs.GetInt("bestScore",0) < (int)Singleton<GameManager>.Instance.Points)
             {
-                PlayerPrefs.SetInt("bestScore", (int)MoreMountains.Tools.Singleton<GameManager>.Instance.Points);
+                PlayerPrefs.SetInt("bestScore", (int)Singleton<GameManager>.Instance.Points);
                 isBestScore = true;
             }
 
 
             if (finalLevel)
             {
-                GameControll.instance.GA_finishLevel(GameControll.instance.currentLevel, GameControll.instance.maxLevel, stampedCounter, (int)MoreMountains.Tools.Singleton<GameManager>.Instance.Points, (int)timeToFinish, false,isBestScore, lastCluster, GameControll.instance._levelManager.MaxSwarm,continueTimes, coinsBeAdded+GameControll.instance._levelManager.currentCoins);
+                GameControll.instance.GA_finishLevel(GameControll.instance.currentLevel, GameControll.instance.maxLevel, stampedCounter, (int)Singleton<GameManager>.Instance.Points, (int)timeToFinish, false,isBestScore, lastCluster, GameControll.instance._levelManager.MaxSwarm,continueTimes, coinsBeAdded+GameControll.instance._levelManager.currentCoins);
             }
 
 
@@ -572,7 +572,7 @@ namespace MoreMountains.InfiniteRunnerEngine
         public void Update()
         {
             timeText.text = Time.time.ToString();
-            int currentscore = (int)MoreMountains.Tools.Singleton<GameManager>.Instance.Points;
+            int currentscore = (int)Singleton<GameManager>.Instance.Points;
             // Below the high score, this shows the distance still needed to reach it. Once it is
             // reached, it mirrors the points text.
             if (currentscore < highscore)
@@ -626,7 +626,7 @@ namespace MoreMountains.InfiniteRunnerEngine
         
             // The pause flag and timeScale are set after the punch tween is started. The tween
             // runs on independent update, so it still plays while time is stopped.
-            MoreMountains.Tools.Singleton<GameManager>.Instance.isPause = true;
+            Singleton<GameManager>.Instance.isPause = true;
             Time.timeScale = 0f;
         }
 
@@ -634,7 +634,7 @@ namespace MoreMountains.InfiniteRunnerEngine
         {
 			GameControll.instance._sfxControll.OpenWindow();
 
-            MoreMountains.Tools.Singleton<GameManager>.Instance.UnPause();
+            Singleton<GameManager>.Instance.UnPause();
 
             
 
@@ -643,7 +643,7 @@ namespace MoreMountains.InfiniteRunnerEngine
             shadowWinGameplay.gameObject.SetActive(false);
             windowPause.SetActive(false);
 
-            MoreMountains.Tools.Singleton<GameManager>.Instance.isPause=false;
+            Singleton<GameManager>.Instance.isPause=false;
             
             Time.timeScale=1f;
 
@@ -808,9 +808,9 @@ namespace MoreMountains.InfiniteRunnerEngine
             }
 
             // we draw as many hearts as we have lives left
-            int missingHearts = MoreMountains.Tools.Singleton<GameManager>.Instance.TotalLives - MoreMountains.Tools.Singleton<GameManager>.Instance.CurrentLives;
+            int missingHearts = Singleton<GameManager>.Instance.TotalLives - Singleton<GameManager>.Instance.CurrentLives;
             
-            for (int i = 0; i < MoreMountains.Tools.Singleton<GameManager>.Instance.TotalLives; i++)
+            for (int i = 0; i < Singleton<GameManager>.Instance.TotalLives; i++)
             {
                 // we instantiate the heart object
                 string heartToLoad = string.Empty;
@@ -1008,7 +1008,7 @@ namespace MoreMountains.InfiniteRunnerEngine
   
             // Time is restored before the scene loads so the loading scene does not start paused.
             Time.timeScale = 1;
-            UnityEngine.SceneManagement.SceneManager.LoadScene("SR_LoadingScreen");
+            SceneManager.LoadScene("SR_LoadingScreen");
 
         }
 
@@ -1119,21 +1119,21 @@ namespace MoreMountains.InfiniteRunnerEngine
         {
             // The continue cost is checked against saved coins only. Coins from this level are not
             // counted until claimed.
-            if (PlayerPrefs.GetInt("coins", 0) >= MoreMountains.Tools.Singleton<LevelManager>.Instance.costContinue)
+            if (PlayerPrefs.GetInt("coins", 0) >= Singleton<LevelManager>.Instance.costContinue)
             {
                 StartCoroutine(ReactivateGame(Time.realtimeSinceStartup));
                 shadowWinGameplay.gameObject.SetActive(false);
 
                 // This is read after the check above, so the saved total cannot go below 0 here.
-                int _coins = PlayerPrefs.GetInt("coins") - MoreMountains.Tools.Singleton<LevelManager>.Instance.costContinue;
-                GameControll.instance.GA_continue(GameControll.instance.currentLevel, GameControll.instance.maxLevel, MoreMountains.Tools.Singleton<LevelManager>.Instance.costContinue);
+                int _coins = PlayerPrefs.GetInt("coins") - Singleton<LevelManager>.Instance.costContinue;
+                GameControll.instance.GA_continue(GameControll.instance.currentLevel, GameControll.instance.maxLevel, Singleton<LevelManager>.Instance.costContinue);
                 PlayerPrefs.SetInt("coins", _coins);
 
                 Debug.Log("Te quedan " + _coins);
 
 
                 continueTimes++;
-                GameControll.instance.GA_extraContinue(GameControll.instance.currentLevel, GameControll.instance.maxLevel, MoreMountains.Tools.Singleton<LevelManager>.Instance.costContinue);
+                GameControll.instance.GA_extraContinue(GameControll.instance.currentLevel, GameControll.instance.maxLevel, Singleton<LevelManager>.Instance.costContinue);
 
 
                 continueWindow.SetActive(false);
@@ -1191,12 +1191,12 @@ namespace MoreMountains.InfiniteRunnerEngine
             string unitText = string.Empty;
             // It returns only when the text is missing and the game is not over. When the game is
             // over, a missing PointsText is still written to below.
-            if (PointsText == null && MoreMountains.Tools.Singleton<GameManager>.Instance.Status != GameManager.GameStatus.GameOver)
+            if (PointsText == null && Singleton<GameManager>.Instance.Status != GameManager.GameStatus.GameOver)
             { 
                 return; 
             }
                 unitText = GameControll.instance.HashTableLang.GetUITextTutorial("DistanceUnit");
-            PointsText.text = MoreMountains.Tools.Singleton<GameManager>.Instance.Points.ToString("0") +" "+ unitText ;
+            PointsText.text = Singleton<GameManager>.Instance.Points.ToString("0") +" "+ unitText ;
         }
 
         /// <summary>
