@@ -122,13 +122,13 @@ public class CornerFruit : MonoBehaviour
     }
 
     /// <summary>
-    /// number is the match count. For example, 2 matches re-sprite slots 0–3.
+    /// matchAmt is the match count. For example, 2 matches re-sprite slots 0–3.
     /// </summary>
-    private void ChangeSprite(int number, int j)
+    private void ChangeSprite(int matchAmt, int fruitIndex)
     {
-        for (int a = 0; a < number * 2; a++)
+        for (int a = 0; a < matchAmt * 2; a++)
         {
-            matches[a].sprite = sprites[j];
+            matches[a].sprite = sprites[fruitIndex];
         }
     }
 }

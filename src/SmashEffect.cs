@@ -13,7 +13,7 @@ public class SmashEffect : MonoBehaviour
         GameControll.instance._vfxControll.PlaySmokeTrailPlayer(transform);
         // Unparenting lets the tween move the character independently of its former parent.
         transform.parent = null;
-        float tweenspeed;
+        float tweenDuration;
 		Vector3 randomRotation = new Vector3(Random.Range(500, 1000), Random.Range(500, 1000), Random.Range(500, 1000));
 		// The object is destroyed after the 4 s rotation, which cuts short a longer move tween.
 		transform.DOLocalRotate(randomRotation, 4, RotateMode.FastBeyond360).SetEase(Ease.OutCirc).OnComplete(CompleteMoveCallback);
@@ -24,13 +24,13 @@ public class SmashEffect : MonoBehaviour
         // the slower 20.5 s move.
         if (hazzardPosition.x  <= transform.position.x)
         {
-            tweenspeed = 10.5f;
+            tweenDuration = 10.5f;
         }
         else
         {
-            tweenspeed = 20.5f;
+            tweenDuration = 20.5f;
         }
-        transform.DOMove(transform.position - newVec, tweenspeed).SetEase(Ease.OutCirc);
+        transform.DOMove(transform.position - newVec, tweenDuration).SetEase(Ease.OutCirc);
         StartCoroutine(Explosion(3.4f));
     }
 

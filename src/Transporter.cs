@@ -8,7 +8,7 @@ using UnityEngine;
 public class Transporter : MonoBehaviour {
     public float trackForce;
     bool tracking;
-    GameObject p;
+    GameObject player;
     Rigidbody rb;
 
     void Start () {
@@ -17,12 +17,12 @@ public class Transporter : MonoBehaviour {
 
     private void OnCollisionEnter(Collision collision) {
         if (collision.gameObject.tag == "Player") {
-            p = collision.gameObject;
-            rb = p.gameObject.GetComponent<Rigidbody>();
+            player = collision.gameObject;
+            rb = player.gameObject.GetComponent<Rigidbody>();
 
             rb.velocity = Vector3.zero;
             rb.angularVelocity = Vector3.zero;
-            p.GetComponent <Jumper>().stopResetPosition();
+            player.GetComponent <Jumper>().stopResetPosition();
             if (this.GetComponent<MetadataObjectSpawned>() != null && this.GetComponent < MetadataObjectSpawned > ().forceInfluenceDirection != null) {
                 // The push follows the spawn metadata's direction when one is set; the factor 500
                 // scales trackForce, so trackForce 2 gives a force of 1000.
@@ -36,10 +36,10 @@ public class Transporter : MonoBehaviour {
 
     private void OnCollisionExit(Collision collision) {
         if (collision.gameObject.tag == "Player") {
-            p = collision.gameObject;
-            rb = p.gameObject.GetComponent<Rigidbody>();
+            player = collision.gameObject;
+            rb = player.gameObject.GetComponent<Rigidbody>();
 
-            p.GetComponent <Jumper>().restartResetPosition();
+            player.GetComponent <Jumper>().restartResetPosition();
         }
     }
 }

@@ -7,12 +7,12 @@ public class Zoom : MonoBehaviour
     /// <summary>
     /// The camera is looked up once in Start by tag.
     /// </summary>
-    private Camera c;
+    private Camera mainCamera;
 
     // Start is called before the first frame update
     void Start()
     {
-        c = GameObject.FindWithTag("MainCamera").GetComponent<Camera>();
+        mainCamera = GameObject.FindWithTag("MainCamera").GetComponent<Camera>();
     }
 
     // Update is called once per frame

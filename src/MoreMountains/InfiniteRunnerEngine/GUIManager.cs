@@ -155,7 +155,7 @@ namespace MoreMountains.InfiniteRunnerEngine
 
         private int temporalCoins;
 
-        private float powStartTime;
+        private float powEndTime;
         
         GameObject animalToBuy;
         int animalCost;
@@ -527,8 +527,7 @@ namespace MoreMountains.InfiniteRunnerEngine
             }
 
 
-            // Despite its name, this holds the time the power ends.
-            powStartTime = Time.time + duration;
+            powEndTime = Time.time + duration;
 
 
             // A power that is still counting down hands the icon over to the new one.
@@ -544,10 +543,10 @@ namespace MoreMountains.InfiniteRunnerEngine
         {
             // Works out the full length once, so the fill goes from 1 down to 0. A new power stops
             // this coroutine and starts its own with its own total.
-            float totalDuration = powStartTime - Time.time;
-            while (powStartTime > Time.time)
+            float totalDuration = powEndTime - Time.time;
+            while (powEndTime > Time.time)
             {
-                float leftTime = powStartTime - Time.time;
+                float leftTime = powEndTime - Time.time;
 
                 currentPow.fillAmount = leftTime / totalDuration;
                 yield return new WaitForEndOfFrame();
@@ -1146,15 +1145,14 @@ namespace MoreMountains.InfiniteRunnerEngine
         }
 
         /// <summary>
-        /// The parameter is an absolute deadline in real time, not a length; callers pass
-        /// Time.realtimeSinceStartup itself, so the wait loop ends on the next frame. Real time is
-        /// used because timeScale is 0 while the continue window is open, which would stall a
-        /// scaled wait.
+        /// The deadline is in real time; callers pass Time.realtimeSinceStartup itself, so the
+        /// wait loop ends on the next frame. Real time is used because timeScale is 0 while the
+        /// continue window is open, which would stall a scaled wait.
         /// </summary>
-        IEnumerator ReactivateGame(float duration)
+        IEnumerator ReactivateGame(float deadline)
         {
             // This local hides the field of the same name, so the field is never written here.
-            float timeToReactivate = duration;
+            float timeToReactivate = deadline;
 
             while (Time.realtimeSinceStartup < timeToReactivate)
             {

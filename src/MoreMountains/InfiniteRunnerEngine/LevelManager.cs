@@ -298,11 +298,11 @@ namespace MoreMountains.InfiniteRunnerEngine
 				// Each saved animal name adds its data three times, which weights later random
 				// picks in addCharacter toward the chosen animals.
 				SOcharacters = Resources.LoadAll<global::CharacterData> ("CharacterSO");
-				for (int i2 = 0; i2 < SOcharacters.Length; i2++) {
+				for (int i = 0; i < SOcharacters.Length; i++) {
 					for (int j = 1; j <= 3; j++) {
-						if (SOcharacters[i2].animalName == PlayerPrefs.GetString ("player" + j)) {
+						if (SOcharacters[i].animalName == PlayerPrefs.GetString ("player" + j)) {
 							for (int k = 0; k < 3; k++) {
-								StampedeBase.Add (SOcharacters [i2]);
+								StampedeBase.Add (SOcharacters [i]);
 							}
 						}
 					}
