@@ -47,7 +47,7 @@ public class MenuTests
         Host.Run(1);
     }
 
-    // ---------------------------------------------------------------- E1 pause
+    // ---------------------------------------------------------------- pause
 
     [Fact]
     public void PauseStopsTimeAndResumeGoesOn()
@@ -69,7 +69,7 @@ public class MenuTests
         Assert.False(GameManager.Instance.isPause);
     }
 
-    // ---------------------------------------------------------------- E2 settings
+    // ---------------------------------------------------------------- settings
 
     [Fact]
     public void SettingsMuteButtonsToggleVolumeFlagAndMark()
@@ -165,7 +165,7 @@ public class MenuTests
         Assert.True(Hud("WindowPause/Sound/Mute").activeSelf);
     }
 
-    // ---------------------------------------------------------------- E3 shop
+    // ---------------------------------------------------------------- shop
 
     [Fact]
     public void BuyingAnAnimalTakesCoinsAndPutsItAtTheFront()
@@ -262,7 +262,7 @@ public class MenuTests
         Assert.Equal(3, Play.Level.CurrentPlayableCharacters.Count);
     }
 
-    // ---------------------------------------------------------------- E4 StartScreen
+    // ---------------------------------------------------------------- StartScreen
 
     /// The event system's part: a pointer event delivered at the start of the next frame, before the scripts' Update.
     class NextFrame : MonoBehaviour
@@ -330,7 +330,7 @@ public class MenuTests
         Assert.False(PlayerPrefs.HasKey("3"));
     }
 
-    // ---------------------------------------------------------------- E5 notifications
+    // ---------------------------------------------------------------- notifications
 
     static void LastNotifiedHoursAgo(double hours)
     {
@@ -374,7 +374,7 @@ public class MenuTests
         Assert.False(PlayerPrefs.HasKey("timeNotif"));
     }
 
-    // ---------------------------------------------------------------- E6 rate us
+    // ---------------------------------------------------------------- rate us
 
     [Fact]
     public void RateDialogAtTheFifthClaimAndTheButtonOpensTheStoreOnceRated()
